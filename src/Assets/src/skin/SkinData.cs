@@ -1,0 +1,8 @@
+public class SkinData
+{
+    public int id;
+    public bool isNew;
+    public bool isChoose;
+
+    public bool isShowedPop;
+}
