@@ -44,7 +44,7 @@ public class UIManager : MonoBehaviour {
         }
     }
 
-    public T ShowUI<T>(EUIid uiId, Vector3 vector) where T : MonoBehaviour
+    public T ShowUI<T>(EUIid uiId, Vector3 vector = default) where T : MonoBehaviour
     {
         GameObject go = Resources.Load(UIPathDic[uiId]) as GameObject;
         if (go == null)

@@ -271,7 +271,7 @@ public class UI_Main : MonoBehaviour
         {
             FacebookeventMgr.instance.SetLogEvent(EFacebookEventType.RemoveAd);
 
-            AddPoint ap = GameLocalData.GetShopDBbyID(1);
+            shopDB ap = GameLocalData.GetShopDBbyID(1);
             ApplePay.Instance.Purchase(ap.app_id, issuccess =>
             {
                 if (issuccess)

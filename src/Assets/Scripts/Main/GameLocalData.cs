@@ -29,23 +29,23 @@ public class levelDB
     public int id;
     public int level;
     public int gold;
-    public double flank_gold;
-    public double reverse_gold;
+    public float flank_gold;
+    public float reverse_gold;
     public int hp;
     public int flank_hp;
     public int reverse_hp;
-    public double bulk;
-    public double bulk_coefficient;
-    public double distance;
-    public double height;
-    public double correction;
-    public double speed;
-    public double level_up_correction;
-    public double level_down_correction;
+    public float bulk;
+    public float bulk_coefficient;
+    public float distance;
+    public float height;
+    public float correction;
+    public float speed;
+    public float level_up_correction;
+    public float level_down_correction;
     /// <summary>
     /// 冲刺速度（状态）
     /// </summary>
-    public double power_speed;
+    public float power_speed;
     /// <summary>
     /// 显示硬币高度（示意图）
     /// </summary>
@@ -88,9 +88,9 @@ public class propDB
     public int id;
     public string name;
     public bool bool_prop;
-    public double probability;
+    public float probability;
     public int amount;
-    public double time;
+    public float time;
     public string model;
 }
 [Serializable]
