@@ -1,6 +1,7 @@
 // Stand-in for LitJson's JsonMapper (no LitJson here): hands on to System.Text.Json with public fields included.
 using System;
 using System.Globalization;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
@@ -29,6 +30,7 @@ namespace LitJson
                 ReadCommentHandling = JsonCommentHandling.Skip,
                 AllowTrailingCommas = true,
                 WriteIndented = false,
+                Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
             };
             options.Converters.Add(new LenientInt());
             options.Converters.Add(new LenientLong());

@@ -6,42 +6,44 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        private readonly string m_Description;
+        private readonly string m_Kind;
+        private readonly string m_Name;
 
         public AndroidJavaObject(string className, params object[] args)
-            : this("AndroidJavaObject(" + className + ")")
+            : this("AndroidJavaObject", className)
         {
-            Console.WriteLine("[android] new " + m_Description + Arguments(args));
+            Console.WriteLine("[android] new " + this + Arguments(args));
         }
 
-        internal AndroidJavaObject(string description)
+        internal AndroidJavaObject(string kind, string name)
         {
-            m_Description = description;
+            m_Kind = kind;
+            m_Name = name;
         }
 
         public T GetStatic<T>(string fieldName)
         {
-            Console.WriteLine("[android] " + m_Description + ".GetStatic " + fieldName);
+            Console.WriteLine("[android] " + this + ".GetStatic " + fieldName);
             if (typeof(T) == typeof(AndroidJavaObject))
             {
-                return (T)(object)new AndroidJavaObject("AndroidJavaObject(" + m_Description + "." + fieldName + ")");
+                return (T)(object)new AndroidJavaObject("AndroidJavaObject", m_Name + "." + fieldName);
             }
             return default(T);
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
-            Console.WriteLine("[android] " + m_Description + ".CallStatic " + methodName + Arguments(args));
+            Console.WriteLine("[android] " + this + ".CallStatic " + methodName + Arguments(args));
         }
 
         public void Dispose()
         {
-            Console.WriteLine("[android] dispose " + m_Description);
+            Console.WriteLine("[android] dispose " + this);
         }
 
         public override string ToString()
         {
-            return m_Description;
+            return m_Kind + "(" + m_Name + ")";
         }
 
         private static string Arguments(object[] args)
@@ -58,7 +60,7 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className)
-            : base("AndroidJavaClass(" + className + ")")
+            : base("AndroidJavaClass", className)
         {
             Console.WriteLine("[android] class " + className);
         }

@@ -1,0 +1,165 @@
+// Stand-in for UnityEngine's Input, KeyCode and IMGUI (GUI, GUIContent, GUIStyle) (no engine here): the console sets keys and presses buttons.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48,
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Alpha3 = 51,
+        Alpha4 = 52,
+        Alpha5 = 53,
+        Alpha6 = 54,
+        Alpha7 = 55,
+        Alpha8 = 56,
+        Alpha9 = 57,
+        A = 97,
+        B = 98,
+        C = 99,
+        D = 100,
+        E = 101,
+        F = 102,
+        G = 103,
+        H = 104,
+        I = 105,
+        J = 106,
+        K = 107,
+        L = 108,
+        M = 109,
+        N = 110,
+        O = 111,
+        P = 112,
+        Q = 113,
+        R = 114,
+        S = 115,
+        T = 116,
+        U = 117,
+        V = 118,
+        W = 119,
+        X = 120,
+        Y = 121,
+        Z = 122,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+        LeftShift = 304,
+        LeftControl = 306,
+        Mouse0 = 323,
+        Mouse1 = 324,
+        Mouse2 = 325,
+    }
+
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+
+        public static bool GetKey(KeyCode key)
+        {
+            return s_Keys.Contains(key);
+        }
+
+        internal static void SetKey(KeyCode key, bool down)
+        {
+            if (down)
+            {
+                s_Keys.Add(key);
+            }
+            else
+            {
+                s_Keys.Remove(key);
+            }
+        }
+
+        internal static void Reset()
+        {
+            s_Keys.Clear();
+        }
+    }
+
+    // IMGUI: nothing is drawn; Button returns true once after the console's Press(label).
+    public static class GUI
+    {
+        private static readonly List<string> s_Presses = new List<string>();
+
+        internal static void Press(string label)
+        {
+            s_Presses.Add(label);
+        }
+
+        public static bool Button(Rect position, string text)
+        {
+            return s_Presses.Remove(text);
+        }
+
+        public static void Label(Rect position, string text)
+        {
+        }
+
+        public static void Label(Rect position, GUIContent content, GUIStyle style)
+        {
+        }
+
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
+        {
+            return scrollPosition;
+        }
+
+        public static void EndScrollView()
+        {
+        }
+
+        // After the OnGUI phase: a press no button took is dropped.
+        internal static void EndFrame()
+        {
+            foreach (string label in s_Presses)
+            {
+                Console.WriteLine("[gui] no button \"" + label + "\" was drawn");
+            }
+            s_Presses.Clear();
+        }
+
+        internal static void Reset()
+        {
+            s_Presses.Clear();
+        }
+    }
+
+    public class GUIContent
+    {
+        public string text { get; set; } = "";
+
+        public GUIContent()
+        {
+        }
+
+        public GUIContent(string text)
+        {
+            this.text = text;
+        }
+    }
+
+    public class GUIStyle
+    {
+        public float fixedWidth { get; set; }
+
+        public bool wordWrap { get; set; }
+
+        public int fontSize { get; set; }
+
+        // One line of the font's height; no text layout here.
+        public float CalcHeight(GUIContent content, float width)
+        {
+            return (fontSize > 0 ? fontSize : 14) * 1.25f;
+        }
+    }
+}
