@@ -75,6 +75,8 @@ namespace UnityEngine
                     Console.Out.WriteLine("unknown command: " + command + " (commands: wait seed click press move release type key gui show quit)");
                     break;
             }
+            // Input is handled inside a frame: what it destroyed is gone before the next one.
+            Engine.DestroyPending();
         }
 
         // '#' at the start of the line or after a space starts a comment.

@@ -196,7 +196,7 @@ namespace UnityEngine
             }
         }
 
-        private static void DestroyPending()
+        internal static void DestroyPending()
         {
             for (int i = 0; i < s_PendingDestroy.Count; i++)
             {

@@ -30,6 +30,8 @@ public class GameStart
         new GameObject("ApplePay");
 
         GameObject main = new GameObject("Main");
+        // the pool keeps its objects here, out of the arena
+        main.transform.position = new Vector3(0, -100, 0);
         main.AddComponent<UIManager>();
         main.AddComponent<GameObjectPool>();
         main.AddComponent<FacebookeventMgr>();
