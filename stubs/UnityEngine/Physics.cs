@@ -9,6 +9,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool isKinematic;
         public bool useGravity = true;
+        internal float m_Pushed;
     }
 
     public class Collider : Component
@@ -32,11 +33,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        internal Vector3 WorldCenter(Vector3 local)
-        {
-            return transform.TransformPoint(local);
         }
     }
 
@@ -110,6 +106,7 @@ namespace UnityEngine
     internal static class PhysicsWorld
     {
         private const float k_ContactOffset = 0.01f;
+        private const float k_Margin = 1f;
         private const float k_Friction = 2f;
         private const float k_Braking = 1f;
 
@@ -135,12 +132,37 @@ namespace UnityEngine
             public bool trigger;
         }
 
+        // A collider's world shape, worked out once a step; a sphere keeps its radius in every component of half.
+        private sealed class Shape
+        {
+            public int index;
+            public Collider collider;
+            public Rigidbody body;
+            public bool sphere;
+            public Vector3 local;
+            public Vector3 half;
+            public Vector3 center;
+            public int version = -1;
+
+            // Pushes move their bodies' shapes: look again after one.
+            public void Place()
+            {
+                if (version != s_Version)
+                {
+                    center = collider.transform.TransformPoint(local);
+                    version = s_Version;
+                }
+            }
+        }
+
         private static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>(new PairComparer());
+        private static int s_Version;
+        private static bool s_TestAll;
 
         internal static void Step()
         {
             float dt = Time.fixedDeltaTime;
-            List<Collider> colliders = new List<Collider>();
+            List<Shape> shapes = new List<Shape>();
             List<Rigidbody> bodies = new List<Rigidbody>();
             foreach (GameObject go in Engine.Objects)
             {
@@ -148,37 +170,79 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                foreach (Rigidbody body in go.GetComponents<Rigidbody>())
+                foreach (Component c in go.m_Components)
                 {
-                    bodies.Add(body);
-                }
-                foreach (Collider c in go.GetComponents<Collider>())
-                {
-                    if (c.enabled)
+                    Collider collider = c as Collider;
+                    SphereCollider sphere = c as SphereCollider;
+                    BoxCollider box = c as BoxCollider;
+                    if (c is Rigidbody)
                     {
-                        colliders.Add(c);
+                        bodies.Add((Rigidbody)c);
+                    }
+                    else if (collider != null && collider.enabled && (sphere != null || box != null))
+                    {
+                        float r = sphere != null ? sphere.WorldRadius : 0f;
+                        shapes.Add(new Shape { index = shapes.Count, collider = collider, body = collider.Body, sphere = sphere != null,
+                            local = sphere != null ? sphere.center : box.center, half = sphere != null ? new Vector3(r, r, r) : box.WorldHalfSize });
                     }
                 }
             }
 
             foreach (Rigidbody body in bodies)
             {
+                body.m_Pushed = 0f;
                 Move(body, dt);
             }
 
-            List<Contact> contacts = new List<Contact>();
-            for (int i = 0; i < colliders.Count; i++)
+            // Broad phase: sweep along x for the pairs with a body that could touch, even after pushes of up to k_Margin per body.
+            int n = shapes.Count;
+            foreach (Shape s in shapes)
             {
-                Collider a = colliders[i];
-                Rigidbody bodyA = a.Body;
-                for (int j = i + 1; j < colliders.Count; j++)
+                s.Place();
+            }
+            Shape[] sorted = shapes.ToArray();
+            System.Array.Sort(sorted, (p, q) => (p.center.x - p.half.x).CompareTo(q.center.x - q.half.x));
+            float reach = 2f * (k_ContactOffset + k_Margin);
+            List<long> pairs = new List<long>();
+            for (int k = 0; k < n; k++)
+            {
+                Shape a = sorted[k];
+                for (int m = k + 1; m < n && sorted[m].center.x - sorted[m].half.x <= a.center.x + a.half.x + reach; m++)
                 {
-                    Collider b = colliders[j];
-                    Rigidbody bodyB = b.Body;
-                    if (a.gameObject == b.gameObject || (bodyA == null && bodyB == null) || (bodyA != null && ReferenceEquals(bodyA, bodyB)))
+                    Shape b = sorted[m];
+                    if ((a.body != null || b.body != null) && System.Math.Abs(a.center.z - b.center.z) <= a.half.z + b.half.z + reach
+                        && System.Math.Abs(a.center.y - b.center.y) <= a.half.y + b.half.y + reach)
+                    {
+                        pairs.Add((long)System.Math.Min(a.index, b.index) * n + System.Math.Max(a.index, b.index));
+                    }
+                }
+            }
+            pairs.Sort();
+
+            // Narrow phase in collider order, as before; once a body has been pushed further than k_Margin, every remaining pair.
+            List<Contact> contacts = new List<Contact>();
+            s_TestAll = false;
+            int next = 0;
+            for (int i = 0; i < n; i++)
+            {
+                Shape a = shapes[i];
+                for (int j = i + 1; j < n; j++)
+                {
+                    if (!s_TestAll)
+                    {
+                        if (next == pairs.Count || pairs[next] / n != i)
+                        {
+                            break;
+                        }
+                        j = (int)(pairs[next++] % n);
+                    }
+                    Shape b = shapes[j];
+                    if (a.collider.gameObject == b.collider.gameObject || (a.body == null && b.body == null) || (a.body != null && ReferenceEquals(a.body, b.body)))
                     {
                         continue;
                     }
+                    a.Place();
+                    b.Place();
                     Vector3 normal;
                     Vector3 point;
                     float depth;
@@ -186,12 +250,12 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    bool trigger = a.isTrigger || b.isTrigger;
+                    bool trigger = a.collider.isTrigger || b.collider.isTrigger;
                     if (!trigger && depth > 0f)
                     {
-                        Separate(bodyA, bodyB, normal, depth);
+                        Separate(a.body, b.body, normal, depth);
                     }
-                    contacts.Add(new Contact { a = a, b = b, normal = normal, point = point, trigger = trigger });
+                    contacts.Add(new Contact { a = a.collider, b = b.collider, normal = normal, point = point, trigger = trigger });
                 }
             }
 
@@ -297,6 +361,9 @@ namespace UnityEngine
         private static void Push(Rigidbody body, Vector3 normal, float distance)
         {
             body.transform.position = body.transform.position + new Vector3(normal.x * distance, 0f, normal.z * distance);
+            s_Version++;
+            body.m_Pushed += distance;
+            s_TestAll |= body.m_Pushed > k_Margin;
             Vector3 v = body.velocity;
             float into = v.x * normal.x + v.z * normal.z;
             if (into < 0f)
@@ -306,34 +373,23 @@ namespace UnityEngine
         }
 
         // Touching within the contact offset; normal is flat, unit, from b towards a; depth is the flat push that separates them.
-        private static bool Overlap(Collider a, Collider b, out Vector3 normal, out Vector3 point, out float depth)
+        private static bool Overlap(Shape a, Shape b, out Vector3 normal, out Vector3 point, out float depth)
         {
-            SphereCollider sa = a as SphereCollider;
-            SphereCollider sb = b as SphereCollider;
-            BoxCollider ba = a as BoxCollider;
-            BoxCollider bb = b as BoxCollider;
-            if (sa != null && sb != null)
+            if (a.sphere && b.sphere)
             {
-                return SphereSphere(sa.WorldCenter(sa.center), sa.WorldRadius, sb.WorldCenter(sb.center), sb.WorldRadius, out normal, out point, out depth);
+                return SphereSphere(a.center, a.half.x, b.center, b.half.x, out normal, out point, out depth);
             }
-            if (sa != null && bb != null)
+            if (a.sphere)
             {
-                return SphereBox(sa.WorldCenter(sa.center), sa.WorldRadius, bb.WorldCenter(bb.center), bb.WorldHalfSize, out normal, out point, out depth);
+                return SphereBox(a.center, a.half.x, b.center, b.half, out normal, out point, out depth);
             }
-            if (ba != null && sb != null)
+            if (b.sphere)
             {
-                bool hit = SphereBox(sb.WorldCenter(sb.center), sb.WorldRadius, ba.WorldCenter(ba.center), ba.WorldHalfSize, out normal, out point, out depth);
+                bool hit = SphereBox(b.center, b.half.x, a.center, a.half, out normal, out point, out depth);
                 normal = new Vector3(0f - normal.x, 0f, 0f - normal.z);
                 return hit;
             }
-            if (ba != null && bb != null)
-            {
-                return BoxBox(ba.WorldCenter(ba.center), ba.WorldHalfSize, bb.WorldCenter(bb.center), bb.WorldHalfSize, out normal, out point, out depth);
-            }
-            normal = new Vector3(0f, 0f, 1f);
-            point = a.transform.position;
-            depth = 0f;
-            return false;
+            return BoxBox(a.center, a.half, b.center, b.half, out normal, out point, out depth);
         }
 
         private static Vector3 Flat(float x, float z, Vector3 fallback)

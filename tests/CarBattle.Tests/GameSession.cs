@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Boots the scene that the start builds, in this process, on a new persistent folder, and drives it with console commands.
+/// </summary>
+static class GameSession
+{
+    public static string s_Folder;
+
+    public static string Boot(string commands = "")
+    {
+        s_Folder = Path.Combine(Path.GetTempPath(), "carbattle-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(s_Folder);
+        return Restart(commands);
+    }
+
+    /// <summary>
+    /// Starts the game again on the same persistent folder.
+    /// </summary>
+    public static string Restart(string commands = "")
+    {
+        Engine.Reset();
+        LocalFileTool.s_FileRootPath = s_Folder;
+        return Capture(() =>
+        {
+            GameStart.CreateMainScene();
+            ConsolePlayer.Run(new StringReader(commands));
+        });
+    }
+
+    public static string Run(string commands)
+    {
+        return Capture(() => ConsolePlayer.Run(new StringReader(commands)));
+    }
+
+    static string Capture(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return output.ToString();
+    }
+
+    public static GameObject Find(string path)
+    {
+        int slash = path.IndexOf('/');
+        GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
+        if (root == null || slash < 0)
+        {
+            return root;
+        }
+        Transform child = root.transform.Find(path.Substring(slash + 1));
+        return child == null ? null : child.gameObject;
+    }
+}
