@@ -282,6 +282,15 @@ namespace UnityEngine
             {
                 Vector3 p = go.transform.position;
                 line.Append(" position=(").Append(Number(p.x)).Append(", ").Append(Number(p.y)).Append(", ").Append(Number(p.z)).Append(')');
+                Vector3 r = go.transform.eulerAngles;
+                line.Append(" rotation=(").Append(Number(r.x)).Append(", ").Append(Number(r.y)).Append(", ").Append(Number(r.z)).Append(')');
+            }
+            foreach (Animator animator in go.GetComponents<Animator>())
+            {
+                if (animator.state != null)
+                {
+                    line.Append(" state=").Append(animator.state);
+                }
             }
             Console.Out.WriteLine(line.ToString());
             Transform t = go.transform;

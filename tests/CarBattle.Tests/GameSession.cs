@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -23,6 +25,11 @@ static class GameSession
     {
         Engine.Reset();
         LocalFileTool.s_FileRootPath = s_Folder;
+        // a new process starts with no tables registered or loaded
+        foreach (string table in new[] { "GameDataBaseDic", "GameDataBaseFileDic" })
+        {
+            ((IDictionary)typeof(GameLocalData).GetField(table, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
         return Capture(() =>
         {
             GameStart.CreateMainScene();
