@@ -1053,6 +1053,7 @@ public class Entity : MonoBehaviour
         if (m_MaxHp < m_Lvdata.hp + m_bonusHp)
         {
             m_Hp++;
+            m_MaxHp = m_Lvdata.hp + m_bonusHp;
         }
         if (isinit)
         {
