@@ -30,17 +30,6 @@ public class CrashTests
         return car.transform.GetChild(0).GetComponent<Animator>().state;
     }
 
-    static bool Active(string path)
-    {
-        GameObject go = GameSession.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static string Text(string path)
-    {
-        return GameSession.Find(path).GetComponent<Text>().text;
-    }
-
     [Fact]
     public void ARearHitCostsAHeartAndCoinsAndAKnockoutPaysTheKillBonus()
     {
@@ -54,8 +43,8 @@ public class CrashTests
         Assert.Equal("hit02", Anim(player));
         Assert.Equal(1, player.m_Hp);
         Assert.Equal(28, player.m_coin);
-        Assert.True(Active(Battle + "hp1/hp"));
-        Assert.False(Active(Battle + "hp2/hp"));
+        Assert.True(GameSession.Active(Battle + "hp1/hp"));
+        Assert.False(GameSession.Active(Battle + "hp2/hp"));
         GameSession.Run("wait 0.8\n");
         Assert.Equal(12 + 5, ai.m_coin);
         Assert.Equal(5, ai.m_bonus);
@@ -70,7 +59,7 @@ public class CrashTests
         Assert.True(victim == null);
         Assert.Equal(28 + 20 + 4 + 5, player.m_coin);
         Assert.Equal(25, player.m_bonus);
-        Assert.Equal("1", Text(Battle + "coin"));
+        Assert.Equal("1", GameSession.Text(Battle + "coin"));
     }
 
     [Fact]
@@ -170,18 +159,18 @@ public class CrashTests
         Entity player = KnockOutThePlayer(out map);
         Assert.True(player.isdead);
         Assert.Equal(0, player.m_coin);
-        Assert.Equal("10", Text(Battle + "revive/time"));
+        Assert.Equal("10", GameSession.Text(Battle + "revive/time"));
         GameSession.Run("wait 3\n");
-        Assert.Equal("7", Text(Battle + "revive/time"));
+        Assert.Equal("7", GameSession.Text(Battle + "revive/time"));
         Assert.InRange(GameSession.Find(Battle + "revive/circle").GetComponent<Image>().fillAmount, 0.29f, 0.32f);
 
         string output = GameSession.Run("click " + Battle + "revive/Button2\n");
         Assert.Contains("[ads] rewarded ad played: Finished", output);
-        Assert.False(Active(Battle + "revive"));
+        Assert.False(GameSession.Active(Battle + "revive"));
         Assert.False(player.isdead);
         Assert.Equal(1, player.m_Hp);
         Assert.Equal(8, player.m_coin);
-        Assert.True(Active("Car_Player/Coin_V"));
+        Assert.True(GameSession.Active("Car_Player/Coin_V"));
         Assert.Equal(0, map.m_ReviveTimes);
     }
 
@@ -191,15 +180,15 @@ public class CrashTests
         MapMgr map;
         KnockOutThePlayer(out map);
         GameSession.Run("click " + Battle + "revive/Button\nwait 2\n");
-        Assert.False(Active(Battle + "revive"));
+        Assert.False(GameSession.Active(Battle + "revive"));
         Assert.Null(GameSession.Find("Car_Player"));
-        Assert.True(Active(Battle + "win"));
+        Assert.True(GameSession.Active(Battle + "win"));
 
         KnockOutThePlayer(out map);
         GameSession.Run("wait 9.9\n");
-        Assert.True(Active(Battle + "revive"));
+        Assert.True(GameSession.Active(Battle + "revive"));
         GameSession.Run("wait 0.2\n");
-        Assert.False(Active(Battle + "revive"));
+        Assert.False(GameSession.Active(Battle + "revive"));
         Assert.Null(GameSession.Find("Car_Player"));
     }
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Boots the scene that the start builds, in this process, on a new persistent folder, and drives it with console commands.
@@ -30,7 +31,7 @@ static class GameSession
         {
             ((IDictionary)typeof(GameLocalData).GetField(table, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
-        return Capture(() =>
+        return Printed(() =>
         {
             GameStart.CreateMainScene();
             ConsolePlayer.Run(new StringReader(commands));
@@ -39,10 +40,10 @@ static class GameSession
 
     public static string Run(string commands)
     {
-        return Capture(() => ConsolePlayer.Run(new StringReader(commands)));
+        return Printed(() => ConsolePlayer.Run(new StringReader(commands)));
     }
 
-    static string Capture(Action action)
+    public static string Printed(Action action)
     {
         TextWriter old = Console.Out;
         StringWriter output = new StringWriter();
@@ -68,5 +69,16 @@ static class GameSession
         }
         Transform child = root.transform.Find(path.Substring(slash + 1));
         return child == null ? null : child.gameObject;
+    }
+
+    public static bool Active(string path)
+    {
+        GameObject go = Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    public static string Text(string path)
+    {
+        return Find(path).GetComponent<Text>().text;
     }
 }

@@ -23,11 +23,6 @@ public class MatchTests
         return type.GetMethod(method, Private).Invoke(target, args);
     }
 
-    static string Text(string path)
-    {
-        return GameSession.Find(path).GetComponent<Text>().text;
-    }
-
     // The UI_Main's copies of a template (labels, +N texts, tips).
     static List<Transform> Copies(string name)
     {
@@ -67,13 +62,13 @@ public class MatchTests
     {
         GameSession.Boot(StartMatch + "wait 0.1\n");
         MapMgr map = MapMgr.GetInstance();
-        Assert.Equal("3", Text(Battle + "starttime"));
+        Assert.Equal("3", GameSession.Text(Battle + "starttime"));
         GameSession.Run("wait 2\n");
-        Assert.Equal("1", Text(Battle + "starttime"));
+        Assert.Equal("1", GameSession.Text(Battle + "starttime"));
         Assert.False(map.isPlaying);
 
         GameSession.Run("wait 1\n");
-        Assert.Equal("", Text(Battle + "starttime"));
+        Assert.Equal("", GameSession.Text(Battle + "starttime"));
         Assert.True(GameSession.Find(Battle + "go").activeSelf);
         Assert.True(map.isPlaying);
         Assert.Equal(9, map.m_Enemy.Select(car => car.transform.GetChild(0).name).Distinct().Count());
@@ -83,14 +78,14 @@ public class MatchTests
 
         GameSession.Run("wait 1\n");
         Assert.False(GameSession.Find(Battle + "go").activeSelf);
-        Assert.Equal("01:58", Text(Battle + "time"));
+        Assert.Equal("01:58", GameSession.Text(Battle + "time"));
         List<RankData> ranks = map.m_ranklist;
         for (int i = 0; i < 3; i++)
         {
-            Assert.Equal(ranks[i].Name, Text(Battle + "rank/rank" + (i + 1) + "/name"));
+            Assert.Equal(ranks[i].Name, GameSession.Text(Battle + "rank/rank" + (i + 1) + "/name"));
             Assert.True(ranks[i].Coin >= ranks[i + 1].Coin);
         }
-        Assert.Equal((ranks.FindIndex(rank => rank.isPlayer) + 1) + "th", Text(Battle + "rank/rank4/Text"));
+        Assert.Equal((ranks.FindIndex(rank => rank.isPlayer) + 1) + "th", GameSession.Text(Battle + "rank/rank4/Text"));
         Assert.True(ranks[0].obj.transform.Find("Crown(Clone)").gameObject.activeSelf);
     }
 
@@ -127,8 +122,8 @@ public class MatchTests
         GameSession.Run("wait 0.5\n");
         Assert.Equal(50, player.m_coin);
         Assert.Contains("+50", Texts("Text(Clone)"));
-        Assert.Equal("Lv:3", Text(Battle + "lv"));
-        Assert.Equal("50/100", Text(Battle + "nextlv"));
+        Assert.Equal("Lv:3", GameSession.Text(Battle + "lv"));
+        Assert.Equal("50/100", GameSession.Text(Battle + "nextlv"));
         Assert.Equal(1.4f, player.transform.localScale.x, 3);
         Assert.Equal(2, player.m_Hp);
 
@@ -140,8 +135,8 @@ public class MatchTests
         string output = GameSession.Run("wait 0.5\n");
         Assert.Contains("[audio] eat_coin", output);
         Assert.Contains("+1", Texts("Text(Clone)"));
-        Assert.Equal("Lv:6", Text(Battle + "lv"));
-        Assert.Equal("651/700", Text(Battle + "nextlv"));
+        Assert.Equal("Lv:6", GameSession.Text(Battle + "lv"));
+        Assert.Equal("651/700", GameSession.Text(Battle + "nextlv"));
         Assert.Equal(2f, player.transform.localScale.x, 3);
         Assert.Equal(4, player.m_Hp);
         Assert.True(GameSession.Find(Battle + "hp4/hp").activeInHierarchy);

@@ -12,12 +12,6 @@ public class MenuTests
     const string Skins = "Canvas/UI_Skin/";
     const string Items = "Canvas/UI_Skin/pop/Scroll View/Viewport/Content/";
 
-    static bool Active(string path)
-    {
-        GameObject go = GameSession.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
     static string PlayerCar()
     {
         return GameSession.Find("Car_Player").transform.GetChild(0).name;
@@ -76,16 +70,16 @@ public class MenuTests
     public void SkinsScreenListsSelectsChoosesAndRefusesAnUnpaidBuy()
     {
         BootWithSkins("wait 1\nclick " + Menu + "start/skinbtn\n", Skin(1, false, true, true), Skin(3, true, false, true));
-        Assert.True(Active(Items + "1/choose"));
-        Assert.True(Active(Items + "3/new"));
-        Assert.True(Active(Items + "2/bg"));
-        Assert.False(Active("Canvas/UI_Main"));
+        Assert.True(GameSession.Active(Items + "1/choose"));
+        Assert.True(GameSession.Active(Items + "3/new"));
+        Assert.True(GameSession.Active(Items + "2/bg"));
+        Assert.False(GameSession.Active("Canvas/UI_Main"));
 
         GameSession.Run("click " + Items + "3\nclick " + Skins + "pop/choosebtn1\n");
         Assert.NotNull(GameSession.Find(Skins + "car_police(Clone)"));
         Assert.False(SkinMgr.GetSkinDataByID(3).isNew);
-        Assert.True(Active(Items + "3/choose"));
-        Assert.False(Active(Items + "1/choose"));
+        Assert.True(GameSession.Active(Items + "3/choose"));
+        Assert.False(GameSession.Active(Items + "1/choose"));
         Assert.Equal("car_police", PlayerCar());
 
         string output = GameSession.Run("click " + Items + "2\nclick " + Skins + "pop/buybtn\n");
@@ -101,7 +95,7 @@ public class MenuTests
 
         GameSession.Run("click " + Skins + "pop/Button\n");
         Assert.Null(GameSession.Find("Canvas/UI_Skin"));
-        Assert.True(Active(Menu + "start"));
+        Assert.True(GameSession.Active(Menu + "start"));
     }
 
     [Fact]
@@ -114,16 +108,16 @@ public class MenuTests
             Assert.DoesNotContain("[audio]", output);
             Assert.Contains("[app] OpenURL http://203.0.113.10/policy.htm", output);
             Assert.Contains("[gamecenter] leaderboard", output);
-            Assert.True(Active(Menu + "operation/vbtn2"));
-            Assert.DoesNotContain("[android]", Printed(() => MoblieInterFace.PluginVibrate(50)));
+            Assert.True(GameSession.Active(Menu + "operation/vbtn2"));
+            Assert.DoesNotContain("[android]", GameSession.Printed(() => MoblieInterFace.PluginVibrate(50)));
 
             output = GameSession.Restart("wait 1\nclick " + Menu + "start/top/Button1\nclick " + Menu + "operation/ebtn2\nclick " + Menu + "operation/mbtn2\n"
                 + "click " + Menu + "operation/vbtn2\nclick " + Menu + "operation/close\n");
             Assert.DoesNotContain("[audio] game_bgm", output);
             Assert.Contains("[audio] click0", output);
             Assert.True(AudioManager.isBGMOpen());
-            Assert.Contains("[android]", Printed(() => MoblieInterFace.PluginVibrate(50)));
-            Assert.False(Active(Menu + "operation"));
+            Assert.Contains("[android]", GameSession.Printed(() => MoblieInterFace.PluginVibrate(50)));
+            Assert.False(GameSession.Active(Menu + "operation"));
         }
         finally
         {
@@ -133,29 +127,13 @@ public class MenuTests
         }
     }
 
-    static string Printed(Action action)
-    {
-        TextWriter old = System.Console.Out;
-        StringWriter output = new StringWriter();
-        System.Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            System.Console.SetOut(old);
-        }
-        return output.ToString();
-    }
-
     [Fact]
     public void UnpaidRemoveAdsKeepsTheButtonAndTips()
     {
         string output = GameSession.Boot("wait 1\nclick " + Menu + "start/top/Button2\nwait 0.1\n");
         Assert.Contains("[store] declined (unpaid): com.carbattle.removeads", output);
         Assert.Contains("PaymentDeclined", GameSession.Find(Menu + "tiptext(Clone)").GetComponent<Text>().text);
-        Assert.True(Active(Menu + "start/top/Button2"));
+        Assert.True(GameSession.Active(Menu + "start/top/Button2"));
         Assert.False(PlayerDataMgr.playerData.IsAdsOff);
     }
 
@@ -167,14 +145,14 @@ public class MenuTests
             UnityPurchasing.SetPaidForTests(true);
             string output = GameSession.Boot("wait 1\nclick " + Menu + "start/top/Button2\n");
             Assert.Contains("[store] paid: com.carbattle.removeads", output);
-            Assert.False(Active(Menu + "start/top/Button2"));
+            Assert.False(GameSession.Active(Menu + "start/top/Button2"));
         }
         finally
         {
             UnityPurchasing.SetPaidForTests(false);
         }
         GameSession.Restart("wait 1\n");
-        Assert.False(Active(Menu + "start/top/Button2"));
+        Assert.False(GameSession.Active(Menu + "start/top/Button2"));
     }
 
     [Fact]
@@ -182,10 +160,10 @@ public class MenuTests
     {
         string output = GameSession.Boot("wait 1\nclick " + Menu + "start/ad2/btn\n");
         Assert.Contains("[ads] rewarded ad played: Finished", output);
-        Assert.False(Active(Menu + "start/ad2"));
+        Assert.False(GameSession.Active(Menu + "start/ad2"));
 
         GameSession.Restart("wait 1\n");
-        Assert.False(Active(Menu + "start/ad2"));
+        Assert.False(GameSession.Active(Menu + "start/ad2"));
         Assert.Contains("\"IsAddHp\":true", File.ReadAllText(Path.Combine(GameSession.s_Folder, "PlayerData.txt")));
 
         GameSession.Run("click " + Menu + "start/startbtn\nwait 0.1\n");

@@ -11,17 +11,6 @@ public class ResultTests
     const string Win = "Canvas/UI_Main/battle/win/";
     const string Progress = "Canvas/UI_Main/start/score/Text (1)";
 
-    static bool Active(string path)
-    {
-        GameObject go = GameSession.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static string Text(string path)
-    {
-        return GameSession.Find(path).GetComponent<Text>().text;
-    }
-
     static string Saved(string file)
     {
         return File.ReadAllText(Path.Combine(GameSession.s_Folder, file));
@@ -66,7 +55,7 @@ public class ResultTests
         Assert.Equal(1, PlayerRow(out row));
         Assert.Equal("120", row.Find("coinnum").GetComponent<Text>().text);
         Assert.Equal("10", row.Find("starnum").GetComponent<Text>().text);
-        Assert.True(Active(Win + "Fireworks"));
+        Assert.True(GameSession.Active(Win + "Fireworks"));
         Assert.Contains("[gamecenter] score grp.ccumulated.goldcois = 120", output);
         Assert.Contains("[gamecenter] score grp.kill = 3", output);
         Assert.Contains("[admob] interstitial shown", output);
@@ -85,7 +74,7 @@ public class ResultTests
         player.Damge(9, null);
         string output = GameSession.Run("wait 1\nclick " + Menu + "battle/revive/Button\nwait 0.1\n");
         Transform row;
-        Assert.Equal("第" + PlayerRow(out row) + "名", Text(Win + "rank"));
+        Assert.Equal("第" + PlayerRow(out row) + "名", GameSession.Text(Win + "rank"));
         Assert.True(row.Find("dead").gameObject.activeSelf);
         Assert.Contains("[gamecenter] score grp.ccumulated.goldcois = 50", output);
 
@@ -107,14 +96,14 @@ public class ResultTests
         GameSession.Run("wait 3\nclick " + Win + "Button\nwait 0.3\n");
         Assert.NotNull(GameObject.Find("Map_02(Clone)"));
         Assert.Null(GameObject.Find("Map_01(Clone)"));
-        Assert.Equal("15/20", Text(Progress));
-        Assert.True(Active(Menu + "start/score/10"));
-        Assert.True(Active(Menu + "start/mask"));
+        Assert.Equal("15/20", GameSession.Text(Progress));
+        Assert.True(GameSession.Active(Menu + "start/score/10"));
+        Assert.True(GameSession.Active(Menu + "start/mask"));
 
         GameSession.Run("wait 1\n");
-        Assert.Equal("25/35", Text(Progress));
+        Assert.Equal("25/35", GameSession.Text(Progress));
         Assert.Equal(25f / 35f, GameSession.Find(Menu + "start/score/Slider").GetComponent<Slider>().value, 3);
-        Assert.False(Active(Menu + "start/score/10"));
+        Assert.False(GameSession.Active(Menu + "start/score/10"));
         Assert.Equal("3", GameSession.Find("Canvas/UI_Popup1/pop/icon/Image").GetComponent<Image>().sprite.name);
 
         GameSession.Run("click Canvas/UI_Popup1/pop/Button\n");
@@ -129,7 +118,7 @@ public class ResultTests
         string output = GameSession.Run("wait 3\nclick " + Win + "Button1\nwait 1.5\n");
         Assert.Contains("[ads] rewarded ad played: Finished", output);
         Assert.Contains("\"Exp\":20", Saved("PlayerData.txt"));
-        Assert.Equal("20/35", Text(Progress));
+        Assert.Equal("20/35", GameSession.Text(Progress));
         Assert.NotNull(GameObject.Find("Map_02(Clone)"));
     }
 
@@ -138,17 +127,17 @@ public class ResultTests
     {
         GameSession.Boot("seed 3\nwait 1\nclick " + Menu + "start/ad2/btn\nclick " + Menu + "start/startbtn\nwait 4\n");
         Entity player = MapMgr.GetInstance().m_Player.GetComponent<Entity>();
-        Assert.True(Active(Menu + "battle/hp2/hp"));
+        Assert.True(GameSession.Active(Menu + "battle/hp2/hp"));
         Assert.False(player.Damge(1, null));
-        Assert.False(Active(Menu + "battle/hp2/hp"));
-        Assert.True(Active(Menu + "battle/hp1/hp"));
+        Assert.False(GameSession.Active(Menu + "battle/hp2/hp"));
+        Assert.True(GameSession.Active(Menu + "battle/hp1/hp"));
 
         TimeUp();
         GameSession.Run("wait 3\nclick " + Win + "Button\nwait 1.5\n");
-        Assert.True(Active(Menu + "start/ad2"));
+        Assert.True(GameSession.Active(Menu + "start/ad2"));
         GameSession.Run("click " + Menu + "start/startbtn\nwait 0.1\n");
         Assert.Equal(1, MapMgr.GetInstance().m_Player.GetComponent<Entity>().m_Hp);
-        Assert.False(Active(Menu + "battle/hp2"));
+        Assert.False(GameSession.Active(Menu + "battle/hp2"));
     }
 
     [Fact]
@@ -195,7 +184,7 @@ public class ResultTests
         list.Add(last);
         sort.Invoke(map, null);
         Assert.Equal(new[] { ais[2], ais[3], ais[1], player, ais[0], ais[8], ais[7], ais[6], ais[5], ais[4] }, list);
-        Assert.Equal(ais[2].Name, Text(Menu + "battle/rank/rank1/name"));
+        Assert.Equal(ais[2].Name, GameSession.Text(Menu + "battle/rank/rank1/name"));
         Assert.NotNull(ais[2].obj.transform.Find("Crown(Clone)"));
     }
 
@@ -275,7 +264,7 @@ public class ResultTests
 
         string stars = row.Find("starnum").GetComponent<Text>().text;
         GameSession.Run("wait 3\nclick " + Win + "Button\nwait 2\n");
-        Assert.Equal(stars + "/10", Text(Progress));
-        Assert.Equal(player.m_coin.ToString(), Text(Menu + "start/coinNum/num"));
+        Assert.Equal(stars + "/10", GameSession.Text(Progress));
+        Assert.Equal(player.m_coin.ToString(), GameSession.Text(Menu + "start/coinNum/num"));
     }
 }
