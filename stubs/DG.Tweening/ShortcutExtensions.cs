@@ -45,7 +45,7 @@ namespace DG.Tweening
         }
 
         // RotateMode.Fast: each angle takes the shortest way round.
-        public static Tween DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tween DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
             Vector3 from = target.localEulerAngles;
             Vector3 delta = new Vector3(DeltaAngle(from.x, endValue.x), DeltaAngle(from.y, endValue.y), DeltaAngle(from.z, endValue.z));

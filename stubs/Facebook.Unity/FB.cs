@@ -12,14 +12,11 @@ namespace Facebook.Unity
     {
         public static bool IsInitialized { get; private set; }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
             IsInitialized = true;
             Console.WriteLine("[facebook] init");
-            if (onInitComplete != null)
-            {
-                onInitComplete();
-            }
+            onInitComplete();
         }
 
         public static void ActivateApp()
@@ -27,17 +24,14 @@ namespace Facebook.Unity
             Console.WriteLine("[facebook] activate app");
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        public static void LogAppEvent(string logEvent, Dictionary<string, object> parameters)
         {
             var parts = new List<string>();
-            if (parameters != null)
+            foreach (KeyValuePair<string, object> pair in parameters)
             {
-                foreach (KeyValuePair<string, object> pair in parameters)
-                {
-                    parts.Add(pair.Key + "=" + pair.Value);
-                }
+                parts.Add(pair.Key + "=" + pair.Value);
             }
-            Console.WriteLine("[facebook] event " + logEvent + (valueToSum.HasValue ? " value " + valueToSum.Value : "") + " {" + string.Join(", ", parts) + "}");
+            Console.WriteLine("[facebook] event " + logEvent + " {" + string.Join(", ", parts) + "}");
         }
     }
 }

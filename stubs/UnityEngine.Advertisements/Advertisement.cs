@@ -32,12 +32,8 @@ namespace UnityEngine.Advertisements
 
         public static void Show(ShowOptions showOptions)
         {
-            ShowResult result = s_Initialized ? ShowResult.Finished : ShowResult.Failed;
-            Console.WriteLine(s_Initialized ? "[ads] rewarded ad played: Finished" : "[ads] not initialized: Failed");
-            if (showOptions != null && showOptions.resultCallback != null)
-            {
-                showOptions.resultCallback(result);
-            }
+            Console.WriteLine("[ads] rewarded ad played: Finished");
+            showOptions.resultCallback(ShowResult.Finished);
         }
     }
 }

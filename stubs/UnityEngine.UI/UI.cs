@@ -36,12 +36,11 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set
             {
-                string v = value ?? "";
-                if (m_Text == v)
+                if (m_Text == value)
                 {
                     return;
                 }
-                m_Text = v;
+                m_Text = value;
                 onValueChanged.Invoke(m_Text);
             }
         }

@@ -9,12 +9,6 @@ namespace UnityEngine
         private readonly string m_Kind;
         private readonly string m_Name;
 
-        public AndroidJavaObject(string className, params object[] args)
-            : this("AndroidJavaObject", className)
-        {
-            Console.WriteLine("[android] new " + this + Arguments(args));
-        }
-
         internal AndroidJavaObject(string kind, string name)
         {
             m_Kind = kind;
@@ -24,11 +18,7 @@ namespace UnityEngine
         public T GetStatic<T>(string fieldName)
         {
             Console.WriteLine("[android] " + this + ".GetStatic " + fieldName);
-            if (typeof(T) == typeof(AndroidJavaObject))
-            {
-                return (T)(object)new AndroidJavaObject("AndroidJavaObject", m_Name + "." + fieldName);
-            }
-            return default(T);
+            return (T)(object)new AndroidJavaObject("AndroidJavaObject", m_Name + "." + fieldName);
         }
 
         public void CallStatic(string methodName, params object[] args)
@@ -49,9 +39,9 @@ namespace UnityEngine
         private static string Arguments(object[] args)
         {
             var parts = new List<string>();
-            foreach (object arg in args ?? new object[0])
+            foreach (object arg in args)
             {
-                parts.Add(arg == null ? "null" : arg.ToString());
+                parts.Add(arg.ToString());
             }
             return "(" + string.Join(", ", parts) + ")";
         }

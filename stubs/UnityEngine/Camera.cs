@@ -32,7 +32,7 @@ namespace UnityEngine
     {
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {
-            return cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
+            return cam.WorldToScreenPoint(worldPoint);
         }
 
         // The canvas is taken as laid out in screen pixels: the point lands in the rectangle's plane at its z.

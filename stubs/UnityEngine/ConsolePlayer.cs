@@ -366,7 +366,7 @@ namespace UnityEngine
             return null;
         }
 
-        // Like Unity's ExecuteEvents: every handler on the object, if the object is active and the behaviour enabled.
+        // Like Unity's ExecuteEvents: every handler on the object, if the object is active.
         private static void Send<T>(GameObject go, Action<T> call) where T : class
         {
             if (go == null || !go.activeInHierarchy)
@@ -375,10 +375,7 @@ namespace UnityEngine
             }
             foreach (T handler in go.GetComponents<T>())
             {
-                if (!(handler is Behaviour behaviour) || behaviour.enabled)
-                {
-                    call(handler);
-                }
+                call(handler);
             }
         }
     }

@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4,
@@ -33,15 +32,7 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Console.Error.WriteLine("[Exception] " + exception);
-            Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
+            Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
@@ -50,7 +41,7 @@ namespace UnityEngine
 
         private static void Write(object message, LogType type)
         {
-            string text = message == null ? "Null" : message.ToString();
+            string text = message.ToString();
             Console.Error.WriteLine("[" + type + "] " + text);
             Application.RaiseLog(text, new System.Diagnostics.StackTrace(2, false).ToString(), type);
         }

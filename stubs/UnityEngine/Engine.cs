@@ -56,7 +56,7 @@ namespace UnityEngine
             DG.Tweening.TweenRunner.Reset();
         }
 
-        // Calls the message on every enabled behaviour of target, if target is active in the hierarchy; arg null: no parameter.
+        // Calls the message on every behaviour of target, if target is active in the hierarchy; arg null: no parameter.
         internal static void SendMessage(GameObject target, string message, object arg)
         {
             if (target == null || !target.m_InScene || !target.activeInHierarchy)
@@ -65,7 +65,7 @@ namespace UnityEngine
             }
             foreach (Component c in target.m_Components.ToArray())
             {
-                if (c is MonoBehaviour mb && mb.enabled && !mb.m_Destroyed)
+                if (c is MonoBehaviour mb && !mb.m_Destroyed)
                 {
                     Call(mb, message, arg);
                 }
@@ -92,19 +92,16 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (mb.enabled && mb.gameObject.activeInHierarchy)
+                if (mb.gameObject.activeInHierarchy)
                 {
                     mb.m_Started = true;
-                    if (Call(mb, "Start", null) is IEnumerator routine)
-                    {
-                        mb.StartCoroutine(routine);
-                    }
+                    Call(mb, "Start", null);
                 }
             }
             s_ToStart.RemoveAll(mb => mb.m_Started || mb.m_Destroyed);
         }
 
-        // Started, enabled behaviours of active objects, in creation order.
+        // Started behaviours of active objects, in creation order.
         private static void Broadcast(string message)
         {
             GameObject[] objects = Objects.ToArray();
@@ -116,7 +113,7 @@ namespace UnityEngine
                 }
                 foreach (Component c in go.m_Components.ToArray())
                 {
-                    if (c is MonoBehaviour mb && mb.m_Started && mb.enabled && !mb.m_Destroyed
+                    if (c is MonoBehaviour mb && mb.m_Started && !mb.m_Destroyed
                         && FindMessage(mb.GetType(), message) != null && go.activeInHierarchy)
                     {
                         Call(mb, message, null);
@@ -155,7 +152,7 @@ namespace UnityEngine
             {
                 foreach (MethodInfo m in t.GetMethods(flags))
                 {
-                    if (m.Name == message && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
+                    if (m.Name == message)
                     {
                         found = m;
                         break;
@@ -183,7 +180,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e);
+                Debug.LogException(e.InnerException);
                 return null;
             }
         }
@@ -222,15 +219,6 @@ namespace UnityEngine
                         Objects.Remove(g);
                     }
                     go.transform.SetParentRaw(null);
-                }
-                else if (obj is Component c && !(c is Transform))
-                {
-                    DestroyComponent(c);
-                    c.gameObject.m_Components.Remove(c);
-                }
-                else
-                {
-                    obj.m_Destroyed = true;
                 }
             }
             s_PendingDestroy.Clear();
@@ -328,11 +316,6 @@ namespace UnityEngine
                     continue;
                 }
                 object wait = top.Current;
-                if (wait is IEnumerator nested)
-                {
-                    co.m_Stack.Push(nested);
-                    continue;
-                }
                 co.m_Wait = wait;
                 co.m_Frame = Time.frameCount;
                 if (wait is WaitForSeconds ws)
@@ -378,10 +361,6 @@ namespace UnityEngine
             {
                 return Time.time >= co.m_ResumeAt - 1e-4f;
             }
-            if (co.m_Wait is Coroutine other)
-            {
-                return other.m_Done;
-            }
             return true;
         }
     }
@@ -421,11 +400,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
@@ -441,7 +416,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -451,7 +426,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 }

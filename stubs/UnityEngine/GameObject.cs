@@ -11,10 +11,6 @@ namespace UnityEngine
         internal readonly bool m_InScene;
         private readonly Transform m_Transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false, false)
         {
         }
@@ -22,13 +18,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
             : this(name, Array.Exists(components, t => typeof(RectTransform).IsAssignableFrom(t)), false)
         {
-            foreach (Type t in components)
-            {
-                if (!typeof(Transform).IsAssignableFrom(t))
-                {
-                    AddComponent(t);
-                }
-            }
         }
 
         // template: a Resources prefab (not in the scene, never updated).
@@ -169,18 +158,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
         }
 
         public T[] GetComponents<T>()

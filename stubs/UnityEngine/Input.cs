@@ -6,57 +6,8 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48,
-        Alpha1 = 49,
-        Alpha2 = 50,
-        Alpha3 = 51,
-        Alpha4 = 52,
-        Alpha5 = 53,
-        Alpha6 = 54,
-        Alpha7 = 55,
-        Alpha8 = 56,
-        Alpha9 = 57,
-        A = 97,
-        B = 98,
-        C = 99,
-        D = 100,
-        E = 101,
-        F = 102,
-        G = 103,
-        H = 104,
-        I = 105,
-        J = 106,
-        K = 107,
-        L = 108,
-        M = 109,
-        N = 110,
-        O = 111,
-        P = 112,
-        Q = 113,
-        R = 114,
-        S = 115,
-        T = 116,
-        U = 117,
-        V = 118,
-        W = 119,
-        X = 120,
-        Y = 121,
-        Z = 122,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        LeftShift = 304,
-        LeftControl = 306,
         Mouse0 = 323,
         Mouse1 = 324,
-        Mouse2 = 325,
     }
 
     public static class Input
@@ -101,10 +52,6 @@ namespace UnityEngine
             return s_Presses.Remove(text);
         }
 
-        public static void Label(Rect position, string text)
-        {
-        }
-
         public static void Label(Rect position, GUIContent content, GUIStyle style)
         {
         }
@@ -136,16 +83,7 @@ namespace UnityEngine
 
     public class GUIContent
     {
-        public string text { get; set; } = "";
-
-        public GUIContent()
-        {
-        }
-
-        public GUIContent(string text)
-        {
-            this.text = text;
-        }
+        public string text { get; set; }
     }
 
     public class GUIStyle
@@ -159,7 +97,7 @@ namespace UnityEngine
         // One line of the font's height; no text layout here.
         public float CalcHeight(GUIContent content, float width)
         {
-            return (fontSize > 0 ? fontSize : 14) * 1.25f;
+            return fontSize * 1.25f;
         }
     }
 }

@@ -26,52 +26,25 @@ namespace UnityEngine
     // Prints "[audio] <clip name>" when a clip starts playing at a volume above 0.
     public class AudioSource : Behaviour
     {
-        private bool m_Playing;
-
         public AudioClip clip { get; set; }
 
         public bool loop { get; set; }
 
         public float volume { get; set; } = 1f;
 
-        public bool mute { get; set; }
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
         public void Play()
         {
-            if (clip == null)
-            {
-                return;
-            }
-            m_Playing = true;
             Print(clip, volume);
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
         }
 
         public void PlayOneShot(AudioClip clip)
         {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null)
-            {
-                Print(clip, volume * volumeScale);
-            }
+            Print(clip, volume);
         }
 
         private void Print(AudioClip played, float level)
         {
-            if (level > 0f && !mute)
+            if (level > 0f)
             {
                 Console.WriteLine("[audio] " + played.name);
             }

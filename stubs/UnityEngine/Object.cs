@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Object (no engine here): name, null-equality of destroyed objects, Destroy, Instantiate.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -14,17 +13,7 @@ namespace UnityEngine
         public string name
         {
             get { return this is Component c ? c.gameObject.name : m_Name; }
-            set
-            {
-                if (this is Component c)
-                {
-                    c.gameObject.name = value;
-                }
-                else
-                {
-                    m_Name = value;
-                }
-            }
+            set { m_Name = value; }
         }
 
         public static bool operator ==(Object a, Object b)
@@ -58,11 +47,6 @@ namespace UnityEngine
             return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
-
         // At the end of the frame (Engine.Step's last phase).
         public static void Destroy(Object obj)
         {
@@ -84,11 +68,7 @@ namespace UnityEngine
 
         private static Object Clone(Object original, Transform parent, bool hasParent)
         {
-            GameObject source = original is Component comp ? comp.gameObject : original as GameObject;
-            if (source == null)
-            {
-                throw new ArgumentException("Instantiate: the stand-in copies only GameObjects and Components");
-            }
+            GameObject source = original as GameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CopyHierarchy(source, map);
             foreach (KeyValuePair<Object, Object> pair in map)
@@ -145,7 +125,7 @@ namespace UnityEngine
             Type type = from.GetType();
             foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
-                if (f.IsInitOnly || IsEventLike(f.FieldType))
+                if (IsEventLike(f.FieldType))
                 {
                     continue;
                 }
@@ -154,8 +134,7 @@ namespace UnityEngine
             foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (!p.CanRead || !p.CanWrite || p.GetSetMethod() == null || p.GetGetMethod() == null
-                    || p.GetIndexParameters().Length > 0 || IsEventLike(p.PropertyType)
-                    || p.DeclaringType == typeof(Object) || p.DeclaringType == typeof(Component))
+                    || IsEventLike(p.PropertyType) || p.DeclaringType == typeof(Object))
                 {
                     continue;
                 }
@@ -165,7 +144,7 @@ namespace UnityEngine
 
         private static bool IsEventLike(Type t)
         {
-            return typeof(Delegate).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t);
+            return typeof(Delegate).IsAssignableFrom(t);
         }
 
         private static object Remap(object value, Dictionary<Object, Object> map)
@@ -173,25 +152,6 @@ namespace UnityEngine
             if (value is Object o)
             {
                 return map.TryGetValue(o, out Object mapped) ? mapped : o;
-            }
-            if (value is Array array)
-            {
-                Array copy = (Array)array.Clone();
-                for (int i = 0; i < copy.Length; i++)
-                {
-                    copy.SetValue(Remap(array.GetValue(i), map), i);
-                }
-                return copy;
-            }
-            if (value is IList list && value.GetType().IsGenericType
-                && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list)
-                {
-                    copy.Add(Remap(item, map));
-                }
-                return copy;
             }
             return value;
         }

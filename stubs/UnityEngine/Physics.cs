@@ -70,20 +70,17 @@ namespace UnityEngine
     {
         private Vector3 m_Normal;
         private Vector3 m_Point;
-        private Collider m_ThisCollider;
         private Collider m_OtherCollider;
 
-        internal ContactPoint(Vector3 normal, Vector3 point, Collider thisCollider, Collider otherCollider)
+        internal ContactPoint(Vector3 normal, Vector3 point, Collider otherCollider)
         {
             m_Normal = normal;
             m_Point = point;
-            m_ThisCollider = thisCollider;
             m_OtherCollider = otherCollider;
         }
 
         public Vector3 normal { get { return m_Normal; } }
         public Vector3 point { get { return m_Point; } }
-        public Collider thisCollider { get { return m_ThisCollider; } }
         public Collider otherCollider { get { return m_OtherCollider; } }
     }
 
@@ -98,9 +95,6 @@ namespace UnityEngine
 
         public Collider collider { get { return m_Contacts[0].otherCollider; } }
         public ContactPoint[] contacts { get { return m_Contacts; } }
-        public Rigidbody rigidbody { get { return collider.Body; } }
-        public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     internal static class PhysicsWorld
@@ -281,10 +275,10 @@ namespace UnityEngine
                     continue;
                 }
                 string message = stay ? "OnCollisionStay" : "OnCollisionEnter";
-                Send(c.a, message, new Collision(new ContactPoint(c.normal, c.point, c.a, c.b)));
+                Send(c.a, message, new Collision(new ContactPoint(c.normal, c.point, c.b)));
                 if (Live(c.a) && Live(c.b))
                 {
-                    Send(c.b, message, new Collision(new ContactPoint(new Vector3(0f - c.normal.x, 0f, 0f - c.normal.z), c.point, c.b, c.a)));
+                    Send(c.b, message, new Collision(new ContactPoint(new Vector3(0f - c.normal.x, 0f, 0f - c.normal.z), c.point, c.a)));
                 }
             }
             s_Touching = touching;

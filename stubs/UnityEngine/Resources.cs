@@ -9,21 +9,12 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset()
-        {
-        }
-
         public TextAsset(string text)
         {
             this.text = text;
         }
 
-        public string text { get; private set; } = "";
-
-        public override string ToString()
-        {
-            return text;
-        }
+        public string text { get; private set; }
     }
 
     public class Sprite : Object
@@ -40,7 +31,7 @@ namespace UnityEngine
             get { return Path.Combine(AppContext.BaseDirectory, "Assets", "Resources"); }
         }
 
-        // .prefab -> GameObject template, .json/.txt -> TextAsset, .png -> Sprite, .wav -> AudioClip; missing -> null.
+        // .prefab -> GameObject template, .json -> TextAsset, .png -> Sprite, .wav -> AudioClip; missing -> null.
         public static Object Load(string path)
         {
             if (s_Cache.TryGetValue(path, out Object cached))
@@ -57,10 +48,6 @@ namespace UnityEngine
             else if (File.Exists(file + ".json"))
             {
                 asset = new TextAsset(File.ReadAllText(file + ".json"));
-            }
-            else if (File.Exists(file + ".txt"))
-            {
-                asset = new TextAsset(File.ReadAllText(file + ".txt"));
             }
             else if (File.Exists(file + ".png"))
             {
@@ -92,11 +79,7 @@ namespace UnityEngine
             GameObject root = null;
             for (int n = 0; n < lines.Length; n++)
             {
-                string line = lines[n].TrimEnd();
-                if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#", StringComparison.Ordinal))
-                {
-                    continue;
-                }
+                string line = lines[n];
                 int spaces = line.Length - line.TrimStart(' ').Length;
                 int depth = spaces / 2;
                 string body = line.Substring(spaces);
@@ -107,25 +90,16 @@ namespace UnityEngine
                     body = body.Substring(1);
                 }
                 int colon = body.IndexOf(':');
-                string nodeName = (colon < 0 ? body : body.Substring(0, colon)).Trim();
-                string rest = colon < 0 ? "" : body.Substring(colon + 1);
+                string nodeName = body.Substring(0, colon).Trim();
+                string rest = body.Substring(colon + 1);
                 List<KeyValuePair<string, List<KeyValuePair<string, string>>>> comps = ParseComponents(rest);
-                bool nodeRect = rect || comps.Exists(c => c.Key == "RectTransform");
-                GameObject go = new GameObject(depth == 0 ? name : nodeName, nodeRect, true);
+                GameObject go = new GameObject(depth == 0 ? name : nodeName, rect, true);
                 if (depth == 0)
                 {
-                    if (root != null)
-                    {
-                        throw new InvalidDataException(path + ".prefab:" + (n + 1) + ": a second root");
-                    }
                     root = go;
                 }
                 else
                 {
-                    if (depth > stack.Count)
-                    {
-                        throw new InvalidDataException(path + ".prefab:" + (n + 1) + ": indented too deep");
-                    }
                     go.transform.SetParentRaw(stack[depth - 1].transform);
                 }
                 stack.RemoveRange(depth, stack.Count - depth);
@@ -133,22 +107,17 @@ namespace UnityEngine
                 foreach (KeyValuePair<string, List<KeyValuePair<string, string>>> comp in comps)
                 {
                     Component target;
-                    if (comp.Key == "Transform" || comp.Key == "RectTransform")
+                    if (comp.Key == "Transform")
                     {
                         target = go.transform;
                     }
                     else
                     {
-                        Type type = FindComponentType(comp.Key);
-                        if (type == null)
-                        {
-                            throw new InvalidDataException(path + ".prefab:" + (n + 1) + ": no component type " + comp.Key);
-                        }
-                        target = go.AddComponentRaw(type);
+                        target = go.AddComponentRaw(FindComponentType(comp.Key));
                     }
                     foreach (KeyValuePair<string, string> member in comp.Value)
                     {
-                        SetMember(target, member.Key, member.Value, path + ".prefab:" + (n + 1));
+                        SetMember(target, member.Key, member.Value);
                     }
                 }
                 actives.Add(new KeyValuePair<GameObject, bool>(go, active));
@@ -182,17 +151,10 @@ namespace UnityEngine
                 if (i < text.Length && text[i] == '(')
                 {
                     int close = text.IndexOf(')', i);
-                    if (close < 0)
-                    {
-                        throw new InvalidDataException("missing ) after " + typeName);
-                    }
                     foreach (string part in text.Substring(i + 1, close - i - 1).Split(','))
                     {
                         int eq = part.IndexOf('=');
-                        if (eq > 0)
-                        {
-                            members.Add(new KeyValuePair<string, string>(part.Substring(0, eq).Trim(), part.Substring(eq + 1).Trim()));
-                        }
+                        members.Add(new KeyValuePair<string, string>(part.Substring(0, eq).Trim(), part.Substring(eq + 1).Trim()));
                     }
                     i = close + 1;
                 }
@@ -231,91 +193,37 @@ namespace UnityEngine
             return null;
         }
 
-        private static void SetMember(Component target, string member, string value, string where)
+        private static void SetMember(Component target, string member, string value)
         {
             Type type = target.GetType();
             FieldInfo field = type.GetField(member, BindingFlags.Public | BindingFlags.Instance);
             if (field != null)
             {
-                field.SetValue(target, ParseValue(field.FieldType, value, where));
+                field.SetValue(target, ParseValue(field.FieldType, value));
                 return;
             }
             PropertyInfo property = type.GetProperty(member, BindingFlags.Public | BindingFlags.Instance);
-            if (property != null && property.GetSetMethod() != null)
-            {
-                property.SetValue(target, ParseValue(property.PropertyType, value, where));
-                return;
-            }
-            throw new InvalidDataException(where + ": " + type.Name + " has no public field or property " + member);
+            property.SetValue(target, ParseValue(property.PropertyType, value));
         }
 
-        // By the member's type: numbers, bool, string, enums, vectors and colors as space-separated numbers, assets by Resources path.
-        private static object ParseValue(Type type, string value, string where)
+        // By the member's type: float, bool, and vectors as space-separated numbers.
+        private static object ParseValue(Type type, string value)
         {
-            if (type == typeof(string))
-            {
-                return value;
-            }
-            if (type == typeof(int))
-            {
-                return int.Parse(value, CultureInfo.InvariantCulture);
-            }
-            if (type == typeof(long))
-            {
-                return long.Parse(value, CultureInfo.InvariantCulture);
-            }
             if (type == typeof(float))
             {
                 return float.Parse(value, CultureInfo.InvariantCulture);
-            }
-            if (type == typeof(double))
-            {
-                return double.Parse(value, CultureInfo.InvariantCulture);
             }
             if (type == typeof(bool))
             {
                 return bool.Parse(value);
             }
-            if (type.IsEnum)
+            string[] parts = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            float[] f = new float[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
             {
-                return Enum.Parse(type, value);
+                f[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
             }
-            if (type == typeof(Vector3) || type == typeof(Vector2) || type == typeof(Color) || type == typeof(Quaternion))
-            {
-                string[] parts = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                float[] f = new float[parts.Length];
-                for (int i = 0; i < parts.Length; i++)
-                {
-                    f[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
-                }
-                if (type == typeof(Vector3) && f.Length == 3)
-                {
-                    return new Vector3(f[0], f[1], f[2]);
-                }
-                if (type == typeof(Vector2) && f.Length == 2)
-                {
-                    return new Vector2(f[0], f[1]);
-                }
-                if (type == typeof(Color) && (f.Length == 3 || f.Length == 4))
-                {
-                    return new Color(f[0], f[1], f[2], f.Length == 4 ? f[3] : 1f);
-                }
-                if (type == typeof(Quaternion) && f.Length == 3)
-                {
-                    return Quaternion.Euler(f[0], f[1], f[2]);
-                }
-                throw new InvalidDataException(where + ": bad " + type.Name + " '" + value + "'");
-            }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                Object asset = Load(value);
-                if (asset == null || !type.IsInstanceOfType(asset))
-                {
-                    throw new InvalidDataException(where + ": no " + type.Name + " at Resources/" + value);
-                }
-                return asset;
-            }
-            throw new InvalidDataException(where + ": can't set a " + type.Name + " from a prefab file");
+            return new Vector3(f[0], f[1], f[2]);
         }
     }
 }

@@ -19,10 +19,7 @@ namespace UnityEngine
         {
             s_Scores[board] = score;
             Console.WriteLine("[gamecenter] score " + board + " = " + score);
-            if (callback != null)
-            {
-                callback(true);
-            }
+            callback(true);
         }
 
         public static void ShowLeaderboardUI()
@@ -66,15 +63,7 @@ namespace UnityEngine
             {
                 authenticated = true;
                 Console.WriteLine("[gamecenter] signed in as " + userName);
-                if (callback != null)
-                {
-                    callback(true);
-                }
-            }
-
-            public override string ToString()
-            {
-                return userName + " (" + id + ")";
+                callback(true);
             }
         }
     }

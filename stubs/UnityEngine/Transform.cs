@@ -67,52 +67,30 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
         // Setting keeps the world position, rotation and scale.
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
         public void SetParent(Transform parent)
         {
-            SetParent(parent, true);
-        }
-
-        public void SetParent(Transform parent, bool worldPositionStays)
-        {
             bool was = gameObject.activeInHierarchy;
-            if (worldPositionStays)
+            Vector3 p = position;
+            Quaternion r = rotation;
+            Vector3 s = lossyScale;
+            SetParentRaw(parent);
+            position = p;
+            rotation = r;
+            if (parent != null)
             {
-                Vector3 p = position;
-                Quaternion r = rotation;
-                Vector3 s = lossyScale;
-                SetParentRaw(parent);
-                position = p;
-                rotation = r;
-                if (parent != null)
-                {
-                    Vector3 ps = parent.lossyScale;
-                    m_LocalScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
-                }
-                else
-                {
-                    m_LocalScale = s;
-                }
+                Vector3 ps = parent.lossyScale;
+                m_LocalScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
             }
             else
             {
-                SetParentRaw(parent);
+                m_LocalScale = s;
             }
             gameObject.HierarchyChanged(was);
         }
@@ -133,19 +111,6 @@ namespace UnityEngine
             if (parent != null)
             {
                 parent.m_Children.Add(this);
-            }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null)
-                {
-                    t = t.m_Parent;
-                }
-                return t;
             }
         }
 

@@ -64,7 +64,7 @@ namespace admob
 
         public void initSDK(string appID, AdProperties properties)
         {
-            Console.WriteLine("[admob] init " + appID + (properties != null && properties.isTesting ? " (testing)" : ""));
+            Console.WriteLine("[admob] init " + appID + (properties.isTesting ? " (testing)" : ""));
         }
 
         public void loadInterstitial(string adUnitID)
