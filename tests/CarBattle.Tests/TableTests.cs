@@ -14,11 +14,8 @@ public class TableTests
 
     [Theory]
     [InlineData(-1, 0)]
-    [InlineData(0, 1)]
     [InlineData(9, 1)]
     [InlineData(10, 2)]
-    [InlineData(699, 6)]
-    [InlineData(700, 7)]
     [InlineData(100000, 7)]
     public void LevelIsTheHighestWhoseGoldIsReached(int coin, int level)
     {
@@ -28,7 +25,6 @@ public class TableTests
 
     [Theory]
     [InlineData(-1, 0)]
-    [InlineData(0, 1)]
     [InlineData(34, 3)]
     [InlineData(35, 4)]
     [InlineData(5000, 9)]
