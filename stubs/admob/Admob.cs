@@ -10,38 +10,14 @@ namespace admob
         public bool isTesting;
     }
 
-    public class AdSize
+    public enum AdSize
     {
-        public static readonly AdSize SMART_BANNER = new AdSize("SMART_BANNER");
-
-        private readonly string m_Name;
-
-        private AdSize(string name)
-        {
-            m_Name = name;
-        }
-
-        public override string ToString()
-        {
-            return m_Name;
-        }
+        SMART_BANNER,
     }
 
-    public class AdPosition
+    public enum AdPosition
     {
-        public static readonly AdPosition BOTTOM_CENTER = new AdPosition("BOTTOM_CENTER");
-
-        private readonly string m_Name;
-
-        private AdPosition(string name)
-        {
-            m_Name = name;
-        }
-
-        public override string ToString()
-        {
-            return m_Name;
-        }
+        BOTTOM_CENTER,
     }
 
     public class Admob
