@@ -95,7 +95,7 @@ public class AIctr : Entity
     }
     public static Vector3 GetVerticalDir(Vector3 dir)
     {
-        if (dir.z == 0) return new Vector3(0, 0, -1);
+        if (dir.x == 0) return new Vector3(1, 0, 0);
         return new Vector3(-dir.z / dir.x, 0, 1).normalized;
     }
 
@@ -828,7 +828,7 @@ public class AIctr : Entity
         float tarsize = tar.GetComponent<Entity>().m_Volume;
         if (Vector3.Distance(transform.position, tar.position) < 3 + tarsize / 2+ m_Volume/2)
         {
-            float dot = Vector3.Dot(transform.position.normalized,tar.position.normalized);
+            float dot = Vector3.Dot(transform.forward,(tar.position - transform.position).normalized);
             if(dot>=0.9f && dot <=1f && Mathf.Abs(transform.localEulerAngles.y-tar.localEulerAngles.y) <=10)
             {
                 return true;
@@ -854,7 +854,7 @@ public class AIctr : Entity
             }
             float tarsize = enemy[i].GetComponent<Entity>().m_Volume;
 
-            if (enemy[i].GetComponent<AIctr>().m_ItemTarget == this.gameObject && Vector3.Distance(transform.position, enemy[i].transform.position) < 3 + tarsize/2+ m_Volume/2)
+            if (enemy[i].GetComponent<AIctr>().m_Attacktarget == this.gameObject && Vector3.Distance(transform.position, enemy[i].transform.position) < 3 + tarsize/2+ m_Volume/2)
             {
                 return enemy[i];
             }

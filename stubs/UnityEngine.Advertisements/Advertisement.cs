@@ -1,4 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements; no ad network here): ready after Initialize, an ad plays at once and finishes.
+// Only a test's own call to SetReadyForTests(false) leaves it with no ad to show, until the next Initialize.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,17 +18,22 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        private static bool s_Initialized;
+        private static bool s_Ready;
 
         public static void Initialize(string gameId)
         {
-            s_Initialized = true;
+            s_Ready = true;
             Console.WriteLine("[ads] initialize " + gameId);
         }
 
         public static bool IsReady()
         {
-            return s_Initialized;
+            return s_Ready;
+        }
+
+        public static void SetReadyForTests(bool ready)
+        {
+            s_Ready = ready;
         }
 
         public static void Show(ShowOptions showOptions)

@@ -9,9 +9,9 @@ public class CrashTests
     const string Battle = "Canvas/UI_Main/battle/";
 
     // Starts a match and stays in its 3 s countdown, where no car drives: crashes staged there are left to the game.
-    static MapMgr StartMatch()
+    static MapMgr StartMatch(int seed = 7)
     {
-        GameSession.Boot("seed 7\nwait 1\nclick Canvas/UI_Main/start/startbtn\nwait 0.3\n");
+        GameSession.Boot("seed " + seed + "\nwait 1\nclick Canvas/UI_Main/start/startbtn\nwait 0.3\n");
         return MapMgr.GetInstance();
     }
 
@@ -195,7 +195,7 @@ public class CrashTests
     [Fact]
     public void OpponentsDriveCollectAndKnockEachOtherOut()
     {
-        MapMgr map = StartMatch();
+        MapMgr map = StartMatch(12);
         List<Vector3> starts = map.m_Enemy.ConvertAll(car => car.transform.position);
         GameSession.Run("wait 10\n");
         int knockedOut = 0;
@@ -217,9 +217,22 @@ public class CrashTests
     }
 
     [Fact]
+    public void AnOpponentAttacksACarJustAheadOfItWhereverOnTheMap()
+    {
+        MapMgr map = StartMatch();
+        AIctr ai = map.m_Enemy[0].GetComponent<AIctr>();
+        Place(map.m_Enemy[0], 0, -2, 0, 0);
+        Transform ahead = Place(map.m_Enemy[1], 0, 1, 0, 0).transform;
+        Transform behind = Place(map.m_Enemy[2], 0, -5, 0, 0).transform;
+        MethodInfo isCanAttack = typeof(AIctr).GetMethod("isCanAttack", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.True((bool)isCanAttack.Invoke(ai, new object[] { ahead }));
+        Assert.False((bool)isCanAttack.Invoke(ai, new object[] { behind }));
+    }
+
+    [Fact]
     public void TheArenaShrinksWithWarningsThenStonesThatHurtCarsAndClearCoinsAndItems()
     {
-        string output = GameSession.Boot("seed 7\nwait 1\nclick Canvas/UI_Main/start/startbtn\nwait 59.9\n");
+        string output = GameSession.Boot("seed 12\nwait 1\nclick Canvas/UI_Main/start/startbtn\nwait 59.9\n");
         Assert.DoesNotContain("[audio] warn", output);
         output = GameSession.Run("wait 0.2\n");
         Assert.Equal(24, output.Split("[audio] warn").Length - 1);

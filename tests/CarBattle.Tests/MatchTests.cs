@@ -185,6 +185,25 @@ public class MatchTests
     }
 
     [Fact]
+    public void ACoinFlyingToAMagnetThatIsGoneIsCountedOff()
+    {
+        // after the first coins are laid, before the next ones
+        GameSession.Boot(StartMatch + "wait 2\n");
+        MapMgr map = MapMgr.GetInstance();
+        Entity player = map.m_Player.GetComponent<Entity>();
+        GameObject coin = DropCoin(player, "CreateCoin", player.transform.position + new Vector3(4, 0, 0));
+        DropItem(0, player.transform.position);
+        GameSession.Run("wait 0.15\n");
+        Assert.True(coin.GetComponent<Coinctr>().isFlying);
+        int count = map.m_CurCoinNum;
+        UnityEngine.Object.Destroy(player.gameObject);
+        GameSession.Run("wait 0.1\n");
+        Assert.False(coin.GetComponent<Coinctr>().isFlying);
+        Assert.DoesNotContain(coin, map.m_Coins);
+        Assert.Equal(count - 1, map.m_CurCoinNum);
+    }
+
+    [Fact]
     public void ItemDrawFollowsWeightsAmountsAndMisses()
     {
         GameSession.Boot("seed 3\nwait 1\n");

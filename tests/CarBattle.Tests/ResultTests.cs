@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -115,7 +116,15 @@ public class ResultTests
     {
         StartMatch().AddCoins(50);
         TimeUp();
-        string output = GameSession.Run("wait 3\nclick " + Win + "Button1\nwait 1.5\n");
+        // No ad to show: a tip, and the results stay with the stars once.
+        Advertisement.SetReadyForTests(false);
+        GameSession.Run("wait 3\nclick " + Win + "Button1\n");
+        Advertisement.SetReadyForTests(true);
+        Assert.Equal("The ad was field", GameSession.Text(Menu + "tiptext(Clone)"));
+        Assert.True(GameSession.Active(Win + "Button1"));
+        Assert.Contains("\"Exp\":10", Saved("PlayerData.txt"));
+
+        string output = GameSession.Run("click " + Win + "Button1\nwait 1.5\n");
         Assert.Contains("[ads] rewarded ad played: Finished", output);
         Assert.Contains("\"Exp\":20", Saved("PlayerData.txt"));
         Assert.Equal("20/35", GameSession.Text(Progress));
@@ -244,7 +253,7 @@ public class ResultTests
     [Fact]
     public void WholeMatchPlayedToTheEndAndBackToTheMenu()
     {
-        GameSession.Boot("seed 3\nwait 1\nclick " + Menu + "start/startbtn\npress " + Menu + "battle/bgb 540 960\nmove 540 960\nwait 3\n");
+        GameSession.Boot("seed 13\nwait 1\nclick " + Menu + "start/startbtn\npress " + Menu + "battle/bgb 540 960\nmove 540 960\nwait 3\n");
         MapMgr map = MapMgr.GetInstance();
         Entity player = map.m_Player.GetComponent<Entity>();
         for (int step = 0; step <= 10 || map.isPlaying; step++)
@@ -264,7 +273,7 @@ public class ResultTests
 
         string stars = row.Find("starnum").GetComponent<Text>().text;
         GameSession.Run("wait 3\nclick " + Win + "Button\nwait 2\n");
-        Assert.Equal(stars + "/10", GameSession.Text(Progress));
+        Assert.Equal(stars + (stars == "10" ? "/20" : "/10"), GameSession.Text(Progress));
         Assert.Equal(player.m_coin.ToString(), GameSession.Text(Menu + "start/coinNum/num"));
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -51,6 +52,18 @@ public class TableTests
         }
         Assert.Equal(9, GameLocalData.GetConstantValueI(Constant.InitAI));
         Assert.Equal(0.25f, GameLocalData.GetConstantValueF(Constant.MpspeedTime));
+
+        // on a phone whose locale writes decimals with a comma
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(0.25f, GameLocalData.GetConstantValueF(Constant.MpspeedTime));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

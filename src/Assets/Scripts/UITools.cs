@@ -96,6 +96,7 @@ public class UITools
             if (root.Find(list[i].path)==null || root.Find(list[i].path).GetComponent<Text>()==null)
             {
                 Debug.LogError(" path is nul;  path =" + list[i].path);
+                continue;
             }
             root.Find(list[i].path).GetComponent<Text>().text = list[i].usa_words;
         }

@@ -140,7 +140,7 @@ public class UI_Main : MonoBehaviour
                 {
                     case ShowResult.Finished:
                         m_reviveOverTime = -1;
-                        if (m_reviveCallBack != null)
+                        if (m_reviveCallBack != null && m_revivePanel.activeSelf)
                         {
                             m_reviveCallBack(true);
                         }
@@ -191,6 +191,10 @@ public class UI_Main : MonoBehaviour
             FacebookeventMgr.instance.SetLogEvent(EFacebookEventType.LevelDouble);
             UnityAds.instance.UnityAdsRewardAd((rt =>
                 {
+                    if (rt != ShowResult.Finished)
+                    {
+                        return;
+                    }
                     m_star = m_star * 2;
                     MapMgr.GetInstance().NextMap();
                     MapMgr.GetInstance().InitScene();
@@ -797,7 +801,7 @@ public class UI_Main : MonoBehaviour
                     GameObject player = MapMgr.GetInstance().m_Player;
                     if (player == null)
                     {
-                        return;
+                        continue;
                     }
 
                     Vector3 _dic = v.gameObject.transform.position - player.transform.position;
@@ -1085,6 +1089,7 @@ public class UI_Main : MonoBehaviour
 
     IEnumerator PlayGameOverAnim()
     {
+        float coinX = transform.Find("battle/win/coin").localPosition.x;
         transform.Find("battle/win/coin").localPosition = transform.Find("battle/win/coin").localPosition +
                                                           new Vector3(-800, 0, 0);
         transform.Find("battle/win/Button1").localPosition = transform.Find("battle/win/Button1").localPosition +
@@ -1101,6 +1106,7 @@ public class UI_Main : MonoBehaviour
 
         transform.Find("battle/win/Button1").DOLocalMoveX(-21, 0.2f);
         transform.Find("battle/win/Button").DOLocalMoveX(-16.12f, 0.2f);
+        transform.Find("battle/win/coin").DOLocalMoveX(coinX, 0.2f);
     }
 
     void cleardata()

@@ -250,7 +250,7 @@ public class Entity : MonoBehaviour
                 temp += GameLocalData.GetConstantValueI(Constant.HitBonus);
                 StartCoroutine(waittime3(FIX_RATIO, () =>
                 {
-                    if (collision.contacts[0].otherCollider.transform != null && collision.contacts[0].otherCollider.transform.parent.gameObject != null)
+                    if (collision.contacts[0].otherCollider != null && collision.contacts[0].otherCollider.transform.parent.gameObject != null)
                         collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>().AddCoins(temp);
                 }));
             }

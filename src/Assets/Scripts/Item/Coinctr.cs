@@ -38,6 +38,8 @@ public class Coinctr : MonoBehaviour
             {
                 isFlying = false;
                 GameObjectPool.GetInstance().AddObj2Pool(gameObject, "Coin_Golden"); 
+                MapMgr.GetInstance().m_CurCoinNum--;
+                MapMgr.GetInstance().m_Coins.Remove(gameObject);
             }
         }
     }

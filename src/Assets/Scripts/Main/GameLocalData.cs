@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [Serializable]
 public class buryDB
@@ -273,7 +274,7 @@ public class GameLocalData
         {
             if (db.type == 2)
             {
-                return float.Parse(db.constants);
+                return float.Parse(db.constants, CultureInfo.InvariantCulture);
             }
         }
         return 0;
@@ -289,7 +290,7 @@ public class GameLocalData
                 float[] fff = new float[sss.Length];
                 for (int i = 0; i < sss.Length; i++)
                 {
-                    fff[i] = float.Parse(sss[i]);
+                    fff[i] = float.Parse(sss[i], CultureInfo.InvariantCulture);
                 }
 
                 return fff;

@@ -43,18 +43,18 @@ public class MyDebug : MonoBehaviour
         {
             return;
         }
-        ScrollPos = GUI.BeginScrollView(new Rect(0, 30, 600*(Screen.width/720), Screen.height), ScrollPos, new Rect(0, 0, 100000000, 100000000));
+        ScrollPos = GUI.BeginScrollView(new Rect(0, 30, 600*(Screen.width/720f), Screen.height), ScrollPos, new Rect(0, 0, 100000000, 100000000));
         float height = 0f;
         for(int i = 0; i < names.Count; ++i)
         {
             GUIContent content = new GUIContent();
             content.text = names[i] + " : "+ messages[i];
             GUIStyle style = new GUIStyle();
-            style.fixedWidth = 600 * (Screen.width / 720);
+            style.fixedWidth = 600 * (Screen.width / 720f);
             style.wordWrap = true;
-            style.fontSize = 40 * (Screen.width / 720);
-            float heighttemp = style.CalcHeight(content,600 * (Screen.width / 720));
-            GUI.Label(new Rect(0, height, 600 * (Screen.width / 720), heighttemp),content, style);
+            style.fontSize = (int)(40 * (Screen.width / 720f));
+            float heighttemp = style.CalcHeight(content,600 * (Screen.width / 720f));
+            GUI.Label(new Rect(0, height, 600 * (Screen.width / 720f), heighttemp),content, style);
             height += heighttemp;
         }
         GUI.EndScrollView();

@@ -20,6 +20,10 @@ public class SkinMgr
         skinDB sdb = GameLocalData.GetskinDBByID(id);
         if (!boo)
         {
+            for (int i = 0; i < s_Sdatalist.Count; i++)
+            {
+                s_Sdatalist[i].isChoose = false;
+            }
             SkinData s = new SkinData();
             s.id = sdb.id;
             s.isChoose = true;

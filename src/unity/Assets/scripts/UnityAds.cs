@@ -17,7 +17,11 @@ public class UnityAds : MonoBehaviour
 
     void Start()
     {
+#if UNITY_IOS
+        Advertisement.Initialize(iosid);
+#else
         Advertisement.Initialize(androidid);
+#endif
         Debug.Log("初始化");
     }
     private Action<ShowResult> m_callback;
@@ -34,6 +38,7 @@ public class UnityAds : MonoBehaviour
         else
         {
             Debug.Log("UnityAdsFailed");
+            HandleShowResult(ShowResult.Failed);
         }
 
     }

@@ -16,6 +16,8 @@ public class MoblieInterFace
             Debug.LogError("com.android.game.MoblieInterFace =" + jc1);
             jc1.CallStatic("vibrate", jo, time);
             Debug.LogError("Call vibrate" + jc1);
+            jo.Dispose();
+            jc1.Dispose();
         }
     }
 }

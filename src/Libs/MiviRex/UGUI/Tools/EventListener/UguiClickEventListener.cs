@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 public class UguiClickEventListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler,
-        IPointerUpHandler
+        IPointerUpHandler, ISelectHandler, IUpdateSelectedHandler
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void PressDelegate(GameObject go, bool state);
