@@ -33,7 +33,7 @@ public class UIManager : MonoBehaviour {
         PlayerDataMgr.Init();
         SkinMgr.Init();
 
-        GameObject.Find("ApplePay").gameObject.AddComponent<ApplePay>();
+        GameObject.Find("ApplePay").AddComponent<ApplePay>();
     }
 
     void InitTables()

@@ -71,7 +71,6 @@ public class UI_Main : MonoBehaviour
         go2.transform.Find("Image").GetComponent<Image>().color = getcolor(index);
         go2.transform.Find("Image/Image").GetComponent<Image>().color = getcolor(index);
         index++;
-        return;
     }
 
     public static void OpenUIMain()
@@ -90,7 +89,7 @@ public class UI_Main : MonoBehaviour
         transform.Find("battle/go").gameObject.SetActive(false);
 
         m_info2Obj = transform.Find("battle/info2").gameObject;
-        m_info2Obj.gameObject.SetActive(false);
+        m_info2Obj.SetActive(false);
 
         m_text = transform.Find("battle/Text").gameObject;
         m_text.SetActive(false);
@@ -415,7 +414,7 @@ public class UI_Main : MonoBehaviour
 
         phaseDB nextdb = GameLocalData.GetphaseDBByLv(db.id + 1);
         int nextlvexp = nextdb == null ? db.star : nextdb.star;
-        float value = ((float) exp * 1f) / ((float) nextlvexp * 1f);
+        float value = (float) exp / nextlvexp;
         if (value >= 1)
         {
             value = 1;
@@ -431,7 +430,7 @@ public class UI_Main : MonoBehaviour
         FacebookeventMgr.instance.SetLogEvent(EFacebookEventType.Start);
         transform.Find("start/mask").gameObject.SetActive(false);
 
-        transform.Find("start/top/Button2").gameObject.gameObject.SetActive(!PlayerDataMgr.playerData.IsAdsOff);
+        transform.Find("start/top/Button2").gameObject.SetActive(!PlayerDataMgr.playerData.IsAdsOff);
     }
 
     IEnumerator PlayStarAnim(int starNum)
@@ -449,7 +448,7 @@ public class UI_Main : MonoBehaviour
 
         phaseDB nextdb = GameLocalData.GetphaseDBByLv(lv + 1);
         int nextlvexp = nextdb == null ? nowdb.star : nextdb.star;
-        float value = ((float) exp * 1f) / ((float) nextlvexp * 1f);
+        float value = (float) exp / nextlvexp;
         if (value >= 1)
         {
             value = 1;
@@ -479,14 +478,14 @@ public class UI_Main : MonoBehaviour
             int index = i + 1;
             stars[i].transform.DOLocalMove(go.transform.localPosition, 0.5f).OnComplete(() =>
             {
-                float value2 = ((float) (exp + index) * 1f) / ((float) nextlvexp * 1f);
+                float value2 = (float) (exp + index) / nextlvexp;
                 int d = nextlvexp;
                 if (value2 >= 1)
                 {
                     phaseDB db2 = GameLocalData.GetphaseDBByLv(++lv + 1);
                     nextlvexp = db2 == null ? nowdb.star : db2.star;
 
-                    value2 = ((float) (exp + index) * 1f) / ((float) nextlvexp * 1f);
+                    value2 = (float) (exp + index) / nextlvexp;
                     d = nextlvexp;
                 }
 
@@ -529,7 +528,7 @@ public class UI_Main : MonoBehaviour
     {
         GameObject hp = Instantiate(Resources.Load("prefab/start01") as GameObject, transform);
         hp.transform.localPosition = new Vector3(0, -400, 0);
-        yield return new WaitForSeconds(1 + 2);
+        yield return new WaitForSeconds(3);
         Destroy(hp);
     }
 
@@ -699,7 +698,7 @@ public class UI_Main : MonoBehaviour
 
     public void PlayMpAnim(float mp, float maxmp, float time)
     {
-        DG.Tweening.ShortcutExtensions46.DOValue(transform.Find("battle/mp").GetComponent<Slider>(), mp / maxmp, time);
+        transform.Find("battle/mp").GetComponent<Slider>().DOValue(mp / maxmp, time);
     }
 
     public void SetNeedCoin()
@@ -773,7 +772,7 @@ public class UI_Main : MonoBehaviour
 
                 Vector3 v2;
                 if (RectTransformUtility.ScreenPointToWorldPointInRectangle(nameObj.GetComponent<RectTransform>(),
-                        (Vector2) t2, uicam, out v2) == true)
+                        t2, uicam, out v2))
                 {
                     HpOjb.transform.position = v2;
                     HpOjb.SetActive(true);
@@ -785,7 +784,7 @@ public class UI_Main : MonoBehaviour
                     Vector3 r2;
 
                     if (RectTransformUtility.ScreenPointToWorldPointInRectangle(nameObj.GetComponent<RectTransform>(),
-                            (Vector2) t, uicam, out r2) == true)
+                            t, uicam, out r2))
                     {
                         nameObj.transform.position = r2;
                         nameObj.SetActive(true);
@@ -804,8 +803,8 @@ public class UI_Main : MonoBehaviour
                         continue;
                     }
 
-                    Vector3 _dic = v.gameObject.transform.position - player.transform.position;
-                    float dis = Vector3.Distance(player.transform.position, v.gameObject.transform.position);
+                    Vector3 _dic = v.transform.position - player.transform.position;
+                    float dis = Vector3.Distance(player.transform.position, v.transform.position);
                     arrowObj.transform.localPosition = new Vector3(_dic.normalized.x * 540, _dic.normalized.z * 960, 0);
 
                     float rot = Vector3.Angle(_dic, Vector3.back);
@@ -818,7 +817,7 @@ public class UI_Main : MonoBehaviour
 
                     arrowObj.transform.eulerAngles = new Vector3(0, 0, rot + 180);
 
-                    arrowObj.transform.Find("Image/Text").transform.eulerAngles = arrowObj.transform.eulerAngles -
+                    arrowObj.transform.Find("Image/Text").eulerAngles = arrowObj.transform.eulerAngles -
                                                                                   new Vector3(0, 0,
                                                                                       arrowObj.transform.eulerAngles.z);
 
@@ -920,7 +919,7 @@ public class UI_Main : MonoBehaviour
         int lv = MapMgr.GetInstance().m_Player.GetComponent<Entity>().m_Lvdata.level;
         int num = MapMgr.GetInstance().m_Player.GetComponent<Entity>().m_coin;
         levelDB db = GameLocalData.GetLvdbByLv(lv + 1);
-        float value = ((float) num * 1f) / (db == null ? 0f : ((float) db.gold * 1f));
+        float value = (float) num / (db == null ? 0f : db.gold);
         if (value >= 1)
         {
             value = 1;
@@ -1029,7 +1028,7 @@ public class UI_Main : MonoBehaviour
 
             itemGo.transform.Find("coinnum").GetComponent<Text>().text = list[i].Coin.ToString();
             itemGo.transform.Find("name").GetComponent<Text>().text = list[i].Name;
-            itemGo.transform.Find("dead").gameObject.SetActive(list[i].Coin == 0 ? true : false);
+            itemGo.transform.Find("dead").gameObject.SetActive(list[i].Coin == 0);
 
             int starnum = GameLocalData.GetcompetitiveDBByOrder(i + 1).star_number;
             itemGo.transform.Find("starnum").GetComponent<Text>().text = starnum + "";

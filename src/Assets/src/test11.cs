@@ -75,7 +75,7 @@ public class test11 : MonoBehaviour
             time = 0f;
             m_changetimes = 0;
             m_changetimesMax = Random.Range(5, 20);
-            isleft = Random.Range(0, 2) == 0 ? true : false;
+            isleft = Random.Range(0, 2) == 0;
         }
         changeAngles();
     }

@@ -159,7 +159,7 @@ public class Entity : MonoBehaviour
         {
             if (transform.localPosition.y > 0)
             {
-                transform.transform.localPosition = new Vector3(transform.transform.localPosition.x, 0, transform.transform.localPosition.z);
+                transform.localPosition = new Vector3(transform.localPosition.x, 0, transform.localPosition.z);
             }
 
             if (m_attacker != null && m_attacker.gameObject.name == collision.contacts[0].otherCollider.transform.parent.gameObject.name && m_tempcdtime > 0)
@@ -637,11 +637,11 @@ public class Entity : MonoBehaviour
         int lost;
         if (isHeart)
         {
-            lost = Mathf.RoundToInt((float)m_Lvdata.reverse_gold * m_coin);
+            lost = Mathf.RoundToInt(m_Lvdata.reverse_gold * m_coin);
         }
         else
         {
-            lost = Mathf.RoundToInt((float)m_Lvdata.flank_gold * m_coin);
+            lost = Mathf.RoundToInt(m_Lvdata.flank_gold * m_coin);
         }
         if (this is PlayerCtr)
         {
@@ -807,8 +807,7 @@ public class Entity : MonoBehaviour
 
     public bool isMaxMp()
     {
-        float mptemp = GameLocalData.GetConstantValueI(Constant.MpMax) * 1f;
-        return m_Mp >= mptemp;
+        return m_Mp >= GameLocalData.GetConstantValueI(Constant.MpMax);
     }
 
     /// <summary>
@@ -824,7 +823,7 @@ public class Entity : MonoBehaviour
             {
                 return;
             }
-            if (m_Mp < (MpMax * 1f) && !isforce)
+            if (m_Mp < MpMax && !isforce)
             {
                 return;
             }
@@ -1132,11 +1131,11 @@ public class Entity : MonoBehaviour
 
     IEnumerator PlayVolumAnim()
     {
-        transform.DOScale(Vector3.one * transform.localScale.x * (0.9f), CHASHHEART_SPEED);
+        transform.DOScale(Vector3.one * transform.localScale.x * 0.9f, CHASHHEART_SPEED);
         yield return new WaitForSeconds(CHASHHEART_SPEED);
-        transform.DOScale(Vector3.one * m_Lvdata.bulk * (1.2f), CHASHHEART_SPEED);
+        transform.DOScale(Vector3.one * m_Lvdata.bulk * 1.2f, CHASHHEART_SPEED);
         yield return new WaitForSeconds(CHASHHEART_SPEED);
-        transform.DOScale(Vector3.one * m_Lvdata.bulk, (0.05f));
+        transform.DOScale(Vector3.one * m_Lvdata.bulk, 0.05f);
         if (this is PlayerCtr)
         {
             MapMgr.GetInstance().m_MainCamera.GetComponent<SmoothFollow>().distance = m_Lvdata.distance;
@@ -1410,7 +1409,7 @@ public class Entity : MonoBehaviour
 
         if (transform.localPosition.y > 0)
         {
-            transform.transform.localPosition = new Vector3(transform.transform.localPosition.x, 0, transform.transform.localPosition.z);
+            transform.localPosition = new Vector3(transform.localPosition.x, 0, transform.localPosition.z);
         }
         if (m_ItemSpeedTime > 0)
         {

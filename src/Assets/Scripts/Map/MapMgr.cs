@@ -95,7 +95,7 @@ public class MapMgr : MonoBehaviour{
     void Awake()
     {
         instance = this;
-        m_MainCamera = GameObject.Find("Main Camera").gameObject;
+        m_MainCamera = GameObject.Find("Main Camera");
         InitScene();
         m_coinobj = Resources.Load("prefab/Coin_Golden") as GameObject;
         m_coinobj2 = Resources.Load("prefab/Coin_G_100") as GameObject;
@@ -256,7 +256,7 @@ public class MapMgr : MonoBehaviour{
             {
                 continue;
             }
-            Entity e = m_ranklist[i].obj.GetComponent<Entity>(); ;
+            Entity e = m_ranklist[i].obj.GetComponent<Entity>();
             if (i == 0)
             {
                 e.ShowCrown();
@@ -272,9 +272,9 @@ public class MapMgr : MonoBehaviour{
                 {
                     m_ranklist[i].lv = e.m_Lvdata.level;
                 }
-                if((float)(e.m_Lvdata.bulk) > m_ranklist[i].volum)
+                if(e.m_Lvdata.bulk > m_ranklist[i].volum)
                 {
-                    m_ranklist[i].volum = (float)e.m_Lvdata.bulk;
+                    m_ranklist[i].volum = e.m_Lvdata.bulk;
                 }
             }
         }
@@ -481,7 +481,7 @@ public class MapMgr : MonoBehaviour{
             coin1 = Instantiate(m_coinobj);
         }
         coin1.transform.localScale = Vector3.one;
-        coin1.transform.localPosition = new Vector3((float)x, 0, (float)z);
+        coin1.transform.localPosition = new Vector3(x, 0, z);
         coin1.name = "itemcoin";
         m_Coins.Add(coin1);
         m_CurCoinNum++;
@@ -505,7 +505,7 @@ public class MapMgr : MonoBehaviour{
             coin1 = Instantiate(m_coinobj2);
         }
         coin1.transform.localScale = Vector3.one;
-        coin1.transform.localPosition = new Vector3((float)x, 0, (float)z);
+        coin1.transform.localPosition = new Vector3(x, 0, z);
         coin1.name = "itemcoin2";
         m_Coins.Add(coin1);
         m_CurCoinNum++;
@@ -733,7 +733,7 @@ public class MapMgr : MonoBehaviour{
             else
             {
                 m_ItemInfos[i].minNum = sum;
-                m_ItemInfos[i].maxNum = ((int)((float)m_ItemInfos[i].db.probability * 100f)) + sum;
+                m_ItemInfos[i].maxNum = (int)(m_ItemInfos[i].db.probability * 100f) + sum;
                 sum = m_ItemInfos[i].maxNum;
             }
 
