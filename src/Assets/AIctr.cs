@@ -639,25 +639,24 @@ public class AIctr : Entity
     }
 
     float Getoffect(float dis){
-        int a = 0;
         int ran = Random.Range(1,101);
         if (ran > 0 && ran <= 20)
             {
                 
-                return a = 45;
+                return 45;
             }
 
             if (ran > 20 && ran <= 45)
             {
                 
-                return a = 65;
+                return 65;
             }
 
             if (ran > 45 && ran <= 75)
             {
-                return a = 0;
+                return 0;
             }else{
-            return a = 15;
+            return 15;
             }
     }
 

@@ -394,10 +394,7 @@ public class GameLocalData
     /// <returns></returns>
     public static List<npcDB> GetAllnpcDB()
     {
-        var source = GetDataList<npcDB>();
-        if (source != null)
-            return source;
-        return null;
+        return GetDataList<npcDB>();
     }
     /// <summary>
     /// 获取npcName
@@ -405,13 +402,11 @@ public class GameLocalData
     /// <returns></returns>
     public static string GetNpcName(int id)
     {
-        var name = GetnpcDBByID(id).usa_name;
-        return name.ToString();
+        return GetnpcDBByID(id).usa_name;
     }
     public static string GetNpcFlag(int id)
     {
-        var name = GetnpcDBByID(id).usa_flag_image;
-        return name.ToString();
+        return GetnpcDBByID(id).usa_flag_image;
     }
     /// <summary>
     /// 获取npcDB
@@ -507,19 +502,13 @@ public class GameLocalData
     }
     public static List<skinDB> GetAllskinDB()
     {
-        var source = GetDataList<skinDB>();
-        if (source != null)
-            return source;
-        return null;
+        return GetDataList<skinDB>();
     }
     #endregion
     #region shopDB
     public static List<shopDB> GetAllShopDB()
     {
-        var source = GetDataList<shopDB>();
-        if (source != null)
-            return source;
-        return null;
+        return GetDataList<shopDB>();
     }
     public static shopDB GetShopDBbyID(int id)
     {

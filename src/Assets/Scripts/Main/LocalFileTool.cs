@@ -22,10 +22,7 @@ public class LocalFileTool
             return default(T);
         else
         {
-            var data = LitJson.JsonMapper.ToObject<T>(GetData(filePath)[0]);
-            if (data != null)
-                return data;
-            return default(T);
+            return LitJson.JsonMapper.ToObject<T>(GetData(filePath)[0]);
         }
     }
     public static List<T> GetDataList<T>(string filePath)
@@ -34,7 +31,7 @@ public class LocalFileTool
         var lists= GetData(filePath);
         for (int i = 0; i < lists.Count; i++)
         {
-            source.Add(LitJson.JsonMapper.ToObject<T>(GetData(filePath)[i]));
+            source.Add(LitJson.JsonMapper.ToObject<T>(lists[i]));
         }
         return source;
     }
@@ -69,8 +66,7 @@ public class LocalFileTool
     /// <returns></returns>
     public static string ToJsonStr(object obj)
     {
-        var jsonString = LitJson.JsonMapper.ToJson(obj);
-        return jsonString;
+        return LitJson.JsonMapper.ToJson(obj);
     }
     /// <summary>
     /// 转换为json
@@ -79,10 +75,9 @@ public class LocalFileTool
     /// <returns></returns>
     public static void SaveData2Json(string fileName, object obj)
     {
-        var filediao = fileName;
         List<string> jsonDatas = new List<string> ();
         jsonDatas.Add(LitJson.JsonMapper.ToJson(obj));
-        SaveDataStr(filediao, jsonDatas);
+        SaveDataStr(fileName, jsonDatas);
     }
     public static void SaveDataStr(string fileName, List<string> data)
     {

@@ -295,14 +295,12 @@ public class MapMgr : MonoBehaviour{
 		int z = RandomNum (m_posz);
 		m_posx.Add (x);
 		m_posz.Add (z);
-		Vector3 pos = new Vector3 (x, 0, z);
-		return pos;
+		return new Vector3 (x, 0, z);
 	}
 
 	private Vector3 Randomeeuler(){
 		float  x = Random.Range (0f, 360f);
-		Vector3 eul = new Vector3 (0,x,0);
-		return eul;
+		return new Vector3 (0,x,0);
 	}
 
     private GameObject CreateCar(string name)
