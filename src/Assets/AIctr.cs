@@ -449,7 +449,7 @@ public class AIctr : Entity
         if(!searchEnemy(90,120)){
             if(m_attackTimes>=1 && gameTime>=90 && gameTime <120){
                 if(walktime==0){
-                    transform.LookAt(v.normalized);
+                    transform.LookAt(m_CrashVelocity.normalized);
                 }
                DoWalk();
                if(walktime>=2){
@@ -482,7 +482,7 @@ public class AIctr : Entity
             if(!searchEnemy()){
             if(m_attackTimes>=1){
                     if(walktime==0){
-                        transform.LookAt(v.normalized);
+                        transform.LookAt(m_CrashVelocity.normalized);
                     }
                     DoWalk();
                     if(walktime>=4){
@@ -510,7 +510,7 @@ public class AIctr : Entity
             if(!searchEnemy()){
             if(m_attackTimes>=1){
                     if(walktime==0){
-                        transform.LookAt(v.normalized);
+                        transform.LookAt(m_CrashVelocity.normalized);
                     }
                     DoWalk();
                     if(walktime>=4){
@@ -539,7 +539,7 @@ public class AIctr : Entity
             if(!searchEnemy()){
             if(m_attackTimes>=1){
                 if(walktime==0){
-                    transform.LookAt(v.normalized);
+                    transform.LookAt(m_CrashVelocity.normalized);
                 }
                DoWalk();
                if(walktime>=4){
@@ -570,7 +570,7 @@ public class AIctr : Entity
                 if(!searchEnemy()){
                     if(m_attackTimes>=1){
                         if(walktime==0){
-                            transform.LookAt(v.normalized);
+                            transform.LookAt(m_CrashVelocity.normalized);
                         }
                         DoWalk();
                         if(walktime>=4){
@@ -591,7 +591,7 @@ public class AIctr : Entity
                     if(m_ThinkingTime>=m_ThinkCD){
                         if(m_attackTimes>=1){
                             if(walktime==0){
-                                transform.LookAt(v.normalized);
+                                transform.LookAt(m_CrashVelocity.normalized);
                             }
                             DoWalk();
                             if(walktime>=4){
@@ -623,7 +623,7 @@ public class AIctr : Entity
             if(m_Attacktarget!=null && m_Attacktarget.GetComponent<Entity>().m_Lvdata.level>m_Lvdata.level){
                 if(m_attackTimes>=1){
                         if(walktime==0){
-                            transform.LookAt(v.normalized);
+                            transform.LookAt(m_CrashVelocity.normalized);
                             UseMp(true);
                         }
                         DoWalk();

@@ -755,14 +755,14 @@ public class UI_Main : MonoBehaviour
         {
             GameObject nameObj = m_InfoDic[v][0];
             GameObject arrowObj = m_InfoDic[v][1];
-            GameObject HpOjb = m_InfoDic[v][2];
+            GameObject hpObj = m_InfoDic[v][2];
             if (v != null)
             {
                 Entity entity = v.GetComponent<Entity>();
 
                 nameObj.transform.Find("coin").GetComponent<Text>().text = entity.m_coin + "";
 
-                SetHp2(entity.m_Hp, entity.m_MaxHp, HpOjb);
+                SetHp2(entity.m_Hp, entity.m_MaxHp, hpObj);
 
                 Vector3 t = RectTransformUtility.WorldToScreenPoint(m_maincam,
                     v.transform.position + new Vector3(0, entity.m_Volume, 0));
@@ -774,8 +774,8 @@ public class UI_Main : MonoBehaviour
                 if (RectTransformUtility.ScreenPointToWorldPointInRectangle(nameObj.GetComponent<RectTransform>(),
                         t2, uicam, out v2))
                 {
-                    HpOjb.transform.position = v2;
-                    HpOjb.SetActive(true);
+                    hpObj.transform.position = v2;
+                    hpObj.SetActive(true);
                 }
 
                 if (t.y > -60 && t.y < Screen.height + 60 && t.x > -60 && t.x < Screen.width + 60)
@@ -803,16 +803,16 @@ public class UI_Main : MonoBehaviour
                         continue;
                     }
 
-                    Vector3 _dic = v.transform.position - player.transform.position;
+                    Vector3 dir = v.transform.position - player.transform.position;
                     float dis = Vector3.Distance(player.transform.position, v.transform.position);
-                    arrowObj.transform.localPosition = new Vector3(_dic.normalized.x * 540, _dic.normalized.z * 960, 0);
+                    arrowObj.transform.localPosition = new Vector3(dir.normalized.x * 540, dir.normalized.z * 960, 0);
 
-                    float rot = Vector3.Angle(_dic, Vector3.back);
+                    float rot = Vector3.Angle(dir, Vector3.back);
 
                     //角度计算
-                    if (_dic.x < 0)
+                    if (dir.x < 0)
                     {
-                        rot = 360 - Vector3.Angle(_dic, Vector3.back);
+                        rot = 360 - Vector3.Angle(dir, Vector3.back);
                     }
 
                     arrowObj.transform.eulerAngles = new Vector3(0, 0, rot + 180);
@@ -830,7 +830,7 @@ public class UI_Main : MonoBehaviour
             {
                 nameObj.SetActive(false);
                 arrowObj.SetActive(false);
-                HpOjb.SetActive(false);
+                hpObj.SetActive(false);
             }
         }
     }

@@ -55,9 +55,9 @@ public class Entity : MonoBehaviour
 
     private List<GameObject> pickuplist = new List<GameObject>();
 
-    protected Vector3 v;
-    private Vector3 v2;
-    private Vector3 v3;
+    protected Vector3 m_CrashVelocity;
+    private Vector3 m_StayVelocity;
+    private Vector3 m_CrashForward;
 
     #region Unity Update Func
 
@@ -204,10 +204,10 @@ public class Entity : MonoBehaviour
                     transform.DOMove(transform.position + GetV3(collision.contacts[0].normal.normalized) * GetCrashPower2(true, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 0), 0.4f);
                     m_crashtime = 0.4f;
 
-                    v = transform.forward * GetCrashPower2(true, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 0);
-                    v2 = v;
-                    v3 = transform.forward;
-                    p = GetCrashPower2(true, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 0);
+                    m_CrashVelocity = transform.forward * GetCrashPower2(true, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 0);
+                    m_StayVelocity = m_CrashVelocity;
+                    m_CrashForward = transform.forward;
+                    m_CrashPower = GetCrashPower2(true, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 0);
 
                     if (m_HeartEff == null)
                     {
@@ -269,10 +269,10 @@ public class Entity : MonoBehaviour
 
                 if (m_MpSpeed <= 0 || collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>().m_MpSpeed > 0)
                 {
-                    v = GetV3(collision.contacts[0].normal.normalized) * GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 1);
-                    v2 = v;
-                    v3 = transform.forward;
-                    p = GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 1);
+                    m_CrashVelocity = GetV3(collision.contacts[0].normal.normalized) * GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 1);
+                    m_StayVelocity = m_CrashVelocity;
+                    m_CrashForward = transform.forward;
+                    m_CrashPower = GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 1);
                     transform.DOMove(transform.position + GetV3(collision.contacts[0].normal.normalized) * GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 1), 0.4f);
                     m_crashtime = 0.4f;
                 }
@@ -291,10 +291,10 @@ public class Entity : MonoBehaviour
                 PlayHit01();
                 if (m_MpSpeed <= 0 || collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>().m_MpSpeed > 0)
                 {
-                    v = GetV3(collision.contacts[0].normal.normalized) * GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 2);
-                    v2 = v;
-                    v3 = transform.forward;
-                    p = GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 2);
+                    m_CrashVelocity = GetV3(collision.contacts[0].normal.normalized) * GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 2);
+                    m_StayVelocity = m_CrashVelocity;
+                    m_CrashForward = transform.forward;
+                    m_CrashPower = GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 2);
                     transform.DOMove(transform.position + GetV3(collision.contacts[0].normal.normalized) * GetCrashPower2(false, collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>(), 2), 0.4f);
                     m_crashtime = 0.4f;
                 }
@@ -427,7 +427,7 @@ public class Entity : MonoBehaviour
         return new Vector3(v3.x, 0, v3.z);
     }
 
-    float p = 0;
+    float m_CrashPower = 0;
     float staytime = 0;
     void OnCollisionStay(Collision collision)
     {
@@ -440,7 +440,7 @@ public class Entity : MonoBehaviour
                 {
                     UnityEngine.Debug.LogError("stay");
                 }
-                m_rigidbody.velocity = v2;
+                m_rigidbody.velocity = m_StayVelocity;
                 isDamage = false;
             }
         }

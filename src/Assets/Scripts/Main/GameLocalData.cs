@@ -286,14 +286,14 @@ public class GameLocalData
         {
             if (db.type == 4)
             {
-                string[] sss = db.constants.Split(',');
-                float[] fff = new float[sss.Length];
-                for (int i = 0; i < sss.Length; i++)
+                string[] parts = db.constants.Split(',');
+                float[] values = new float[parts.Length];
+                for (int i = 0; i < parts.Length; i++)
                 {
-                    fff[i] = float.Parse(sss[i], CultureInfo.InvariantCulture);
+                    values[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
                 }
 
-                return fff;
+                return values;
             }
         }
 

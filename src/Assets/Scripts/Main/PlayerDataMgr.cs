@@ -36,9 +36,9 @@ public class PlayerDataMgr
         }
     }
     #region set方法
-    public static void SetIsAddHp(bool boo)
+    public static void SetIsAddHp(bool isAddHp)
     {
-        playerdata.IsAddHp = boo;
+        playerdata.IsAddHp = isAddHp;
         SavePlayerData();
     }
     public static void SetShowPhaseLv(int lv)

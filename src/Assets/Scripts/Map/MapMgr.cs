@@ -199,21 +199,21 @@ public class MapMgr : MonoBehaviour{
         {
             string model = getRandomModel();
             npcDB info = getRandomAIInfo();
-            GameObject libiaoche = CreateCar(model);
-            libiaoche.transform.localPosition = RandomPos();
-            libiaoche.name = "AI" + info.id;
-            libiaoche.transform.localScale = Vector3.one;
-            libiaoche.transform.eulerAngles = Randomeeuler();
-            AIctr ai = libiaoche.AddComponent<AIctr>();
+            GameObject car = CreateCar(model);
+            car.transform.localPosition = RandomPos();
+            car.name = "AI" + info.id;
+            car.transform.localScale = Vector3.one;
+            car.transform.eulerAngles = Randomeeuler();
+            AIctr ai = car.AddComponent<AIctr>();
             if(i > 4)
             {
                 ai.m_type = AIType.LowCollecter;
             }
 
 
-            m_Enemy.Add(libiaoche);
-            UIManager.GetInstance().FindUI<UI_Main>(EUIid.UI_Main).CreateInfo(libiaoche);
-            m_ranklist.Add(new RankData(libiaoche, info.id, info.phase, false));
+            m_Enemy.Add(car);
+            UIManager.GetInstance().FindUI<UI_Main>(EUIid.UI_Main).CreateInfo(car);
+            m_ranklist.Add(new RankData(car, info.id, info.phase, false));
             yield return null;
         }
         m_ranklist.Add(new RankData(m_Player, 0, PlayerDataMgr.GetPhaseLv(), true));

@@ -8,17 +8,17 @@ public class SkinMgr
 
     public static void AddSkin(int id)
     {
-        bool boo = false;
+        bool isOwned = false;
         for (int i = 0; i < s_Sdatalist.Count; i++)
         {
             if (s_Sdatalist[i].id == id)
             {
-                boo = true;
+                isOwned = true;
                 break;
             }
         }
         skinDB sdb = GameLocalData.GetskinDBByID(id);
-        if (!boo)
+        if (!isOwned)
         {
             for (int i = 0; i < s_Sdatalist.Count; i++)
             {
@@ -53,16 +53,16 @@ public class SkinMgr
         {
             if (CheckIsUnlock(SD[i]))
             {
-                bool boo = false;
+                bool isOwned = false;
                 for (int j = 0; j < s_Sdatalist.Count; j++)
                 {
                     if (s_Sdatalist[j].id == SD[i].id)
                     {
-                        boo = true;
+                        isOwned = true;
                         break;
                     }
                 }
-                if (!boo)
+                if (!isOwned)
                 {
                     SkinData s = new SkinData();
                     s.id = SD[i].id;
