@@ -248,7 +248,7 @@ public class Entity : MonoBehaviour
                     Instantiate(Resources.Load("prefab/Coin_Golden_pickup_many") as GameObject, collision.contacts[0].otherCollider.transform.parent).transform.localPosition = Vector3.zero;
                 }
                 temp += GameLocalData.GetConstantValueI(Constant.HitBonus);
-                StartCoroutine(waittime3(FIX_RATIO, () =>
+                StartCoroutine(waittime3(0.8f, () =>
                 {
                     if (collision.contacts[0].otherCollider != null && collision.contacts[0].otherCollider.transform.parent.gameObject != null)
                         collision.contacts[0].otherCollider.transform.parent.GetComponent<Entity>().AddCoins(temp);
@@ -966,7 +966,7 @@ public class Entity : MonoBehaviour
         {
             MapMgr.GetInstance().m_MagnetEntity.Remove(gameObject);
         }
-        yield return new WaitForSeconds(FIX_RATIO);
+        yield return new WaitForSeconds(0.8f);
         if (this is PlayerCtr && MapMgr.GetInstance().IsCanRevive())
         {
             UIManager.GetInstance().FindUI<UI_Main>(EUIid.UI_Main).ShowIsRevive((isrevive) =>
@@ -1131,10 +1131,10 @@ public class Entity : MonoBehaviour
 
     IEnumerator PlayVolumAnim()
     {
-        transform.DOScale(Vector3.one * transform.localScale.x * 0.9f, CHASHHEART_SPEED);
-        yield return new WaitForSeconds(CHASHHEART_SPEED);
-        transform.DOScale(Vector3.one * m_Lvdata.bulk * 1.2f, CHASHHEART_SPEED);
-        yield return new WaitForSeconds(CHASHHEART_SPEED);
+        transform.DOScale(Vector3.one * transform.localScale.x * 0.9f, 0.2f);
+        yield return new WaitForSeconds(0.2f);
+        transform.DOScale(Vector3.one * m_Lvdata.bulk * 1.2f, 0.2f);
+        yield return new WaitForSeconds(0.2f);
         transform.DOScale(Vector3.one * m_Lvdata.bulk, 0.05f);
         if (this is PlayerCtr)
         {
@@ -1311,13 +1311,13 @@ public class Entity : MonoBehaviour
 
     IEnumerator waittime(GameObject go)
     {
-        yield return new WaitForSeconds(FIX_RATIO);
+        yield return new WaitForSeconds(0.8f);
         pickuplist.Remove(go);
     }
 
     IEnumerator waittime2(GameObject go)
     {
-        yield return new WaitForSeconds(FIX_RATIO);
+        yield return new WaitForSeconds(0.8f);
         Destroy(go);
     }
 
